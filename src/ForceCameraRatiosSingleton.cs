@@ -1,0 +1,22 @@
+using UnityEngine;
+
+#pragma warning disable 0108
+/// <summary>
+/// Keeps the first instance alive across scene loads and destroys any later duplicates.
+/// </summary>
+public class ForceCameraRatiosSingleton : MonoBehaviour
+{
+    public static ForceCameraRatiosSingleton instance;
+    void Awake()
+    {
+        if (!instance)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+}

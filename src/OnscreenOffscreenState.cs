@@ -1,0 +1,7 @@
+/// <summary>
+/// Two-state flag for whether an element is shown or moved off screen.
+/// </summary>
+public enum OnscreenOffscreenState {
+    ONSCREEN,
+    OFFSCREEN
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Not saved as JSON; numeric order follows the listing from UNPLACED.
+/// </summary>
+public enum OrderState
+{
+    UNPLACED,
+    ACTIVE,
+    COMPLETED,
+    FAILED
+}
