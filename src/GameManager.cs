@@ -63,8 +63,8 @@ public class GameManager : MonoBehaviour
 
 		isInitialTitleStartup = true;
 
-		// This overwrites every stored setting with its default on each launch.
-		GlobalGameSettings.InitializeDefaultSettings();
+		// Stored settings are set to their defaults on the first launch only.
+		if (GlobalGameSettings.initialSettingsSet == (int)TF.False) GlobalGameSettings.InitializeDefaultSettings();
 
 		// The menu scene loads only when the save manager reports that a save has been loaded.
 		SaveDataManager.onSaveFileLoaded.AddListener(LoadStartupScene);

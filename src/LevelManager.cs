@@ -364,7 +364,7 @@ public class LevelManager: MonoBehaviour
             levelEvents.Add(new WaveSeparatorEvent());
 
             // Publicize new tutorial if one is assigned
-            if (currentArcadeWave.tutorial != TutorialID.INVALID)
+            if (currentArcadeWave.tutorial != TutorialID.NONE)
             {
                 // A call is queued before the tutorial so the tutorial has a live call to point
                 // at.

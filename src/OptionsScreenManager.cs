@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum OnscreenOffscreenState
-{
-    ONSCREEN,
-    OFFSCREEN
-}
-
 public class OptionsScreenManager : MonoBehaviour
 {
     public OnscreenOffscreenState onOffScreenState = OnscreenOffscreenState.OFFSCREEN;

@@ -39,7 +39,7 @@ public class RotaryDialHole : RALNONOTouchRegistree
     {
         // A touch is taken only while the dial is waiting, so a hole cannot be grabbed while the
         // dial is returning.
-        if (rdi.GetCurState() == RotaryDialState.WAITING_INPUT)
+        if (rdi.GetCurState() == RotaryDialState.IDLE)
         {
             numHighlightSpr.color = Color.white;
             rdi.OnHoleTouchedBegin(this);

@@ -244,14 +244,14 @@ public class SaveDataManager : MonoBehaviour
         }
 
         //OFFICE!
-        if (levelData.officeUnlocked != LevelID.NONE)
+        if (levelData.officeUnlocked != OfficeID.NONE)
         {
             // Only the last office unlocked is kept.
             curSaveData.curOffice = levelData.officeUnlocked;
         }
 
         //PUZZLES!
-        if (levelData.puzzleUnlocked != PuzzleID.NONE)
+        if (levelData.puzzleUnlocked != PuzzleID.PNULL)
         {
             // This can leave more than one puzzle ACTIVE; GetActivePuzzleID returns whichever
             // comes first in enumeration.

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CallEvent : LevelEvent
+{
+    public Order callOrder;
+}

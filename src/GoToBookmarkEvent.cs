@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GoToBookmarkEvent : LevelEvent
+{
+    public string bookmarkName;
+}
