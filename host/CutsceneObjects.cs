@@ -19,8 +19,8 @@ public static class CutsceneObjects
         Image black = Make.Image(canvas, "CutsceneBlackScreen", 0f, 0f, 20f, 12f, new Color(0f, 0f, 0f, 0f));
         black.raycastTarget = false;
 
-        PortraitSlot[] left = { Slot(canvas, "LeftSlot1", -6.5f), Slot(canvas, "LeftSlot2", -3.5f) };
-        PortraitSlot[] right = { Slot(canvas, "RightSlot1", 6.5f), Slot(canvas, "RightSlot2", 3.5f) };
+        PortraitSlot[] left = { Slot(canvas, "LeftPortrait1", -6.5f), Slot(canvas, "LeftPortrait2", -3.5f) };
+        PortraitSlot[] right = { Slot(canvas, "RightPortrait1", 6.5f), Slot(canvas, "RightPortrait2", 3.5f) };
         PortraitManager portraits = Make.Add<PortraitManager>(Make.Child(canvas, "PortraitManager"), p =>
         {
             p.leftSlots = left;

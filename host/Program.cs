@@ -87,7 +87,7 @@ public static class Program
         Engine.Step();
     }
 
-    /// <summary>Each active object that shows a text or an image or takes touches: name, position, text.</summary>
+    /// <summary>Each active object that shows a text or an image, plays a sound or takes touches: name, position, text.</summary>
     static void Show()
     {
         foreach (GameObject root in Engine.RootObjects())
@@ -100,10 +100,10 @@ public static class Program
                 {
                     switch (c)
                     {
-                        case TMP_Text tmp when tmp.enabled && tmp.text != string.Empty:
+                        case TMP_Text tmp when tmp.enabled && tmp.color.a > 0f && tmp.text != string.Empty:
                             what.Append(" text \"" + tmp.text.Replace("\n", "\\n") + "\"");
                             break;
-                        case Text txt when txt.enabled && txt.text != string.Empty:
+                        case Text txt when txt.enabled && txt.color.a > 0f && txt.text != string.Empty:
                             what.Append(" text \"" + txt.text.Replace("\n", "\\n") + "\"");
                             break;
                         case Image img when img.enabled && img.color.a > 0f:
@@ -111,6 +111,9 @@ public static class Program
                             break;
                         case SpriteRenderer sr when sr.enabled && sr.color.a > 0f:
                             what.Append(" sprite " + (sr.sprite != null ? sr.sprite.name : "blank"));
+                            break;
+                        case AudioSource src when src.isPlaying:
+                            what.Append(string.Format(CultureInfo.InvariantCulture, " plays {0} {1:0.##}", src.clip.name, src.volume));
                             break;
                         case RALNONOTouchRegistree _:
                         case Button _:

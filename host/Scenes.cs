@@ -7,5 +7,8 @@ public static class Scenes
     {
         Prefabs.Register();
         Engine.RegisterScene("MainMenu2D", MainMenu2D.Build);
+        OfficeItems.Register();
+        MainLevel2D.Register();
+        StartMenu.Register();
     }
 }

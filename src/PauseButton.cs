@@ -15,7 +15,7 @@ public class PauseButton : RALNONOTouchRegistree {
   }
 
   public override void OnTouchBegin() {}
-  public override void OnTap() {}
+  public override void OnTap() { OnTouchEnd(); }
   public override void OnTouchContinue() {}
 
   /// <summary>

@@ -146,10 +146,12 @@ public class RALNONOSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Current item is removed from the slot. Use SetItem with a null parameter if you want more control.
+    /// Current item is removed from the slot and destroyed. Use SetItem with a null parameter if you want more control.
     /// </summary>
     public void DestroyItem()
     {
+        if (currentItem)
+            Destroy(currentItem.gameObject);
         SetItem(null);
     }
 

@@ -48,6 +48,7 @@ public class RotaryDialHole : RALNONOTouchRegistree
 
     public override void OnTap()
     {
+        OnTouchEnd();
     }
 
     public override void OnTouchContinue()

@@ -98,6 +98,12 @@ public sealed class HostSession : IDisposable
         return Tap(s.X, s.Y);
     }
 
+    /// <summary>Whether the host ends by itself (the game quit) within the seconds.</summary>
+    public bool Ended(float seconds)
+    {
+        return process.WaitForExit((int)(seconds * 1000));
+    }
+
     /// <summary>Ends the session (as at the end of input) and waits for the host to exit.</summary>
     public string Quit()
     {

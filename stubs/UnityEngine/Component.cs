@@ -85,6 +85,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) return null;
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.Log("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
             Coroutine co = new Coroutine(this, routine);
             Engine.coroutines.Add(co);
             co.Step();

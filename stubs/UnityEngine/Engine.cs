@@ -406,6 +406,11 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = CopyTree(sourceGO, map);
             copy.name = sourceGO.name + "(Clone)";
+            // Fields (the transform's local values too) first, so the placement below is kept.
+            foreach (var pair in map)
+            {
+                if (pair.Key is Component src) ObjectCopier.CopyFields(src, (Component)pair.Value, map);
+            }
             Transform tf = copy.transform;
             if (parent != null)
             {
@@ -422,10 +427,6 @@ namespace UnityEngine
             {
                 tf.position = sourceGO.transform.position;
                 tf.rotation = sourceGO.transform.rotation;
-            }
-            foreach (var pair in map)
-            {
-                if (pair.Key is Component src) ObjectCopier.CopyFields(src, (Component)pair.Value, map);
             }
             if (copy.activeInHierarchy) OnBecameActive(copy);
             return map[original];

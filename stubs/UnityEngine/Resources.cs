@@ -36,7 +36,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] extensions = { ".json", ".txt", ".ccf" };
-        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, List<Object>> loaded = new Dictionary<string, List<Object>>();
 
         public static Object Load(string path)
         {
@@ -50,7 +50,8 @@ namespace UnityEngine
 
         /// <summary>
         /// A registered prefab, else a file: a ScriptableObject filled from JSON when the type (or the
-        /// file's "$type") is one, else a TextAsset. The same asset is returned each time; missing gives null.
+        /// file's "$type") is one, else a TextAsset. The same asset is returned each time, whatever type it is
+        /// asked for as (Load(path) and Load&lt;T&gt;(path) give one object); missing gives null.
         /// </summary>
         public static Object Load(string path, Type type)
         {
@@ -63,10 +64,11 @@ namespace UnityEngine
             }
             string file = FindFile(path);
             if (file == null) return null;
-            string key = file + "|" + type.FullName;
-            if (loaded.TryGetValue(key, out Object cached)) return cached;
+            if (!loaded.TryGetValue(file, out List<Object> assets)) loaded[file] = assets = new List<Object>();
+            Object cached = assets.Find(type.IsInstanceOfType);
+            if (cached != null) return cached;
             Object asset = LoadFile(file, type);
-            if (asset != null) loaded[key] = asset;
+            if (asset != null) assets.Add(asset);
             return type.IsInstanceOfType(asset) ? asset : null;
         }
 
