@@ -108,6 +108,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
+            ObjectCopier.InitSerializedFields(c);
             components.Add(c);
             Engine.OnComponentAdded(c);
             return c;

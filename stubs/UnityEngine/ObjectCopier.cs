@@ -41,6 +41,31 @@ namespace UnityEngine
             return t.IsSerializable || IsEngineType(t) && t.IsValueType;
         }
 
+        /// <summary>
+        /// As the engine's serializer leaves a new script: serialized strings empty, arrays and lists empty,
+        /// serializable classes (events too) made, rather than null.
+        /// </summary>
+        internal static void InitSerializedFields(object target, int depth = 0)
+        {
+            if (depth > 5) return;
+            for (Type t = target.GetType(); t != null && !IsEngineType(t) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (!IsSerialized(f) || f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, string.Empty);
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(ft);
+                        f.SetValue(target, value);
+                        if (!(value is IList) && !(value is UnityEventBase)) InitSerializedFields(value, depth + 1);
+                    }
+                }
+            }
+        }
+
         /// <summary>Copies the component's fields onto its copy, pointing in-tree references at the copies.</summary>
         internal static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
