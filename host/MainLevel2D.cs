@@ -15,6 +15,7 @@ public static class MainLevel2D
         Engine.RegisterScene("MainLevel2D", Build);
         LevelEndScenes.Register();
         LevelBoard.RegisterPrefabs();
+        LevelGadgets.RegisterPrefabs();
     }
 
     static void Build()
@@ -34,11 +35,14 @@ public static class MainLevel2D
 
         // Hooks LevelManager's Start reads, each filled in by the part that uses it: the quick select dial
         // (its slots), the quantum call manager, the arcade score, and the tutorial list (tutorialData below).
-        InventoryRotaryView quickSelect = Make.Add<InventoryRotaryView>(Make.Child(level, "QuickSelect", -7.5f, -4f));
+        InventoryRotaryView quickSelect = LevelGadgets.QuickSelect(level);
         QuantumCallManager quantum = Make.Add<QuantumCallManager>(Make.Child(level, "QuantumCallManager"), q =>
         {
             Make.Set(q, "characterSlotDisplay", display);
             Make.Set(q, "dotSpawner", dotSpawner);
+            // The callers' teasers show beside their rows (SlotPair1 and SlotPair2).
+            Make.Set(q, "topPreviewLocation", new Vector2(0f, 3.3f));
+            Make.Set(q, "bottomPreviewLocation", new Vector2(0f, 1.3f));
         });
         GameObject arcade = Make.Child(level, "ArcadeModeDisplay", 0f, 4.5f);
         ArcadeModeDisplay arcadeDisplay = Make.Add<ArcadeModeDisplay>(arcade, a => Make.Set(a, "scoreText", Make.Tmp(arcade, "ScoreText", 0f, 0f, "Score: ")));
@@ -65,23 +69,24 @@ public static class MainLevel2D
             Make.Set(lm, "quantumCallManager", quantum);
             Make.Set(lm, "quickSelect", quickSelect);
             Make.Set(lm, "arcadeModeDisplay", arcadeDisplay);
-            Make.Set(lm, "tutorialData", new List<TutorialData>());
+            Make.Set(lm, "tutorialData", LevelTutorials.Build(level, lm, board, speed, display));
             Make.Set(lm, "allWires", wires);
         });
 
-        // The pause button's pause dims the board under an overlay; a tap on it resumes.
-        RALNONOButton overlay = MainMenu2D.OfficeButton(level, "PauseOverlay", 0f, 0f, "Paused");
+        // A pause dims the board under an overlay that takes no touches (a tutorial's pause waits for taps);
+        // its resume button ends the pause button's pause, which stops listening while paused.
+        GameObject overlay = Make.SpriteObj(level, "PauseOverlay", 0f, 0f, "PauseOverlay", 20f, 12f).gameObject;
         overlay.transform.position = new Vector3(0f, 0f, -5f);
         overlay.GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0.4f);
-        overlay.GetComponent<BoxCollider2D>().size = new Vector2(20f, 12f);
-        overlay.onTapEvent.AddListener(manager.TogglePause);
-        overlay.gameObject.SetActive(false);
-        manager.onLevelPaused.AddListener(() => overlay.gameObject.SetActive(true));
-        manager.onLevelUnpaused.AddListener(() => overlay.gameObject.SetActive(false));
+        RALNONOButton resume = MainMenu2D.OfficeButton(overlay, "ResumeButton", -8.3f, 4.4f, "Resume");
+        resume.onTapEvent.AddListener(manager.TogglePause);
+        overlay.SetActive(false);
+        manager.onLevelPaused.AddListener(() => overlay.SetActive(true));
+        manager.onLevelUnpaused.AddListener(() => overlay.SetActive(false));
 
-        // Found by name by the power outage.
+        // Found by name by the power outage, which sets the light's animator flickering.
         GameObject room = Make.Root("RoomLightController");
-        Make.Add<RALNONOLightController>(room, c => Make.Set(c, "lights", new List<Light> { Make.Add<Light>(Make.Child(room, "RoomLight")) }));
+        Make.Add<RALNONOLightController>(room, c => Make.Set(c, "lights", new List<Light> { Make.Add<Light>(Make.Add<Animator>(Make.Child(room, "RoomLight")).gameObject) }));
         Make.Root("LowerLip", 0f, -4.6f);
         Make.Wake();
     }

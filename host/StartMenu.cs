@@ -13,9 +13,6 @@ public static class StartMenu
     {
         Engine.RegisterScene("MainMenu", BuildMainMenu);
         Engine.RegisterScene("LevelEditor", BuildLevelEditor);
-        // The gadget the editor spawns (its item data: ItemData/Switchboard/Gadgets/Stabilizer).
-        Engine.RegisterPrefab("Prefabs/Switchboard/Stabilizer", () =>
-            Make.Add<StabilizerGadget>(Make.Add<SpriteRenderer>(new GameObject("Stabilizer"), s => s.sprite = Make.Sprite("Stabilizer")).gameObject).gameObject);
     }
 
     static void BuildMainMenu()

@@ -79,7 +79,8 @@ public class CallDot : MonoBehaviour
 
     void Start()
     {
-        levelManager = GameManager.GetLevelManager();
+        // found by tag, as the level's other parts do: the game manager lets go of it once the level ends
+        levelManager = GameObject.FindGameObjectWithTag("LevelManager").GetComponent<LevelManager>();
         orderManager = levelManager.GetOrderManager();
         levelManager.RegisterActiveCallDot(this);
     }

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// The quick select dial. Its slots are the RALNONOSlots below it; they are hidden while the dial
-/// is closed and shown while it is open. onOpen and onClose fire as it opens and closes.
+/// The quick select dial. Its slots are the RALNONOSlots below it; they are moved out of sight while
+/// the dial is closed and back while it is open. onOpen and onClose fire as it opens and closes.
 /// </summary>
 public class InventoryRotaryView : RALNONOMenu
 {
@@ -12,12 +12,23 @@ public class InventoryRotaryView : RALNONOMenu
     public UnityEvent onClose = new UnityEvent();
 
     private RALNONOSlot[] slots;
+    private Vector3[] openPositions;
+
+    /// <summary>
+    /// Closed slots stay active, off the screen by this much: the level fills them while the dial is
+    /// closed, and an item set up under an inactive slot finds no sprite.
+    /// </summary>
+    private static readonly Vector3 closedOffset = new Vector3(0f, 20f, 0f);
 
     void Awake()
     {
-        // Gathered with inactive ones included, since closed slots are inactive.
         slots = GetComponentsInChildren<RALNONOSlot>(true);
-        SetSlotsActive(isOpen);
+        openPositions = new Vector3[slots.Length];
+        for (int i = 0; i < slots.Length; i++)
+        {
+            openPositions[i] = slots[i].transform.localPosition;
+        }
+        SetSlotsShown(isOpen);
     }
 
     public RALNONOSlot[] GetSlots()
@@ -45,23 +56,23 @@ public class InventoryRotaryView : RALNONOMenu
 
     protected override IEnumerator OnOpen_Coroutine()
     {
-        SetSlotsActive(true);
+        SetSlotsShown(true);
         onOpen.Invoke();
         yield return null;
     }
 
     protected override IEnumerator OnClose_Coroutine()
     {
-        SetSlotsActive(false);
+        SetSlotsShown(false);
         onClose.Invoke();
         yield return null;
     }
 
-    private void SetSlotsActive(bool b)
+    private void SetSlotsShown(bool b)
     {
-        foreach (RALNONOSlot slot in slots)
+        for (int i = 0; i < slots.Length; i++)
         {
-            slot.gameObject.SetActive(b);
+            slots[i].transform.localPosition = b ? openPositions[i] : openPositions[i] + closedOffset;
         }
     }
 }

@@ -24,7 +24,7 @@ public class LevelTests
     }
 
     /// <summary>Shows every half second until the condition holds.</summary>
-    static List<Shown> Until(HostSession host, Func<List<Shown>, bool> done, float seconds = 60f)
+    internal static List<Shown> Until(HostSession host, Func<List<Shown>, bool> done, float seconds = 60f)
     {
         for (float t = 0f; t < seconds; t += 0.5f)
         {
@@ -35,7 +35,7 @@ public class LevelTests
         throw new TimeoutException(host.Log);
     }
 
-    static Shown Caller(List<Shown> shown)
+    internal static Shown Caller(List<Shown> shown)
     {
         return shown.FirstOrDefault(s => s.Name.StartsWith("CallerPortrait"));
     }
@@ -46,12 +46,12 @@ public class LevelTests
         return Caller(Until(host, s => Caller(s) != null)).Name.Last() - '0';
     }
 
-    static Shown Get(List<Shown> shown, string name)
+    internal static Shown Get(List<Shown> shown, string name)
     {
         return shown.First(s => s.Name == name);
     }
 
-    static bool At(Shown a, Shown b)
+    internal static bool At(Shown a, Shown b)
     {
         return Math.Abs(a.X - b.X) < 0.05f && Math.Abs(a.Y - b.Y) < 0.05f;
     }
@@ -63,7 +63,7 @@ public class LevelTests
     }
 
     /// <summary>Plugs the wire's ends into the two holes, the end for `from` last, so a call sets off only once the wire leads on.</summary>
-    static void Join(HostSession host, string wire, string from, string to)
+    internal static void Join(HostSession host, string wire, string from, string to)
     {
         List<Shown> shown = host.Show();
         Shown a = Get(shown, wire + "EndA"), b = Get(shown, wire + "EndB"), f = Get(shown, from), t = Get(shown, to);
@@ -97,7 +97,7 @@ public class LevelTests
         }
     }
 
-    static SaveData Save(HostSession host)
+    internal static SaveData Save(HostSession host)
     {
         return JsonConvert.DeserializeObject<SaveData>(File.ReadAllText(Path.Combine(host.DataPath, "ColdCallingSave0.ccf")));
     }
@@ -174,11 +174,11 @@ public class LevelTests
     public void PauseFreezesEventsAndDotsAndTheSpeedButtonSpeedsThemWhileHeld()
     {
         using HostSession host = Enter();
-        Hold(host, "PauseButton", 0.5f);
+        host.TapOn("PauseButton");
         List<Shown> shown = host.Wait(5f).Show();
         Assert.Contains(shown, s => s.Name == "PauseOverlay");
         Assert.Null(Caller(shown));
-        host.TapOn("PauseOverlay");
+        host.TapOn("ResumeButton");
         // Held half a second, the speed button runs five seconds of level time: the first call rings.
         Hold(host, "SpeedButton", 0.5f);
         int row = Caller(host.Show()).Name.Last() - '0';
@@ -189,7 +189,7 @@ public class LevelTests
         Hold(host, "PauseButton", 0.5f);
         Shown dot = host.Find("CallDot(Clone)");
         Assert.True(At(dot, host.Wait(2f).Find("CallDot(Clone)")));
-        host.TapOn("PauseOverlay");
+        host.TapOn("ResumeButton");
         Hold(host, "SpeedButton", 0.3f);
         Shown moved = host.Find("CallDot(Clone)");
         Assert.True(Math.Abs(moved.X - dot.X) + Math.Abs(moved.Y - dot.Y) > 2f);
