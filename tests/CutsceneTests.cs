@@ -316,3 +316,17 @@ public class CutsceneTests
         Assert.Equal(0, save.quantumCallChoices[CharacterEnum.JFK]);
     }
 }
+
+public class CutsceneFileTests
+{
+    [Fact]
+    public void TheCutsceneLoaderReadsSubEventsByTypeNameAndKeepsUnsetDefaults()
+    {
+        CutsceneEvent cutscene = FileManager.LoadCutsceneDataFromJSON("OvalOfficeCutscene");
+        DialogueEvent dialogue = Assert.IsType<DialogueEvent>(cutscene.cutsceneSubEvents[0]);
+        Assert.Equal(CharacterEnum.JFK, dialogue.dialogueLines[0].speakerChar);
+        Assert.True(dialogue.dialogueLines[0].textCharTime < -100f);
+        Assert.Equal("PhoneRing", Assert.IsType<SoundClipEvent>(cutscene.cutsceneSubEvents[1]).clipName);
+        Assert.True(cutscene.clearPortraitsAfterward && cutscene.unpauseAfterward && cutscene.keepScreenDarkened);
+    }
+}
