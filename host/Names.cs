@@ -10,7 +10,7 @@ public static class Names
     public static readonly string[] MusicTracks =
     {
         "TitleScreen", "SolvingAMystery", "WhiteHouseTheme", "NewsTheme", "OperationComplete", "BTheme",
-        "OpeningTheme", "TenseTheme",
+        "TenseTheme",
     };
 
     public static readonly string[] SoundClips =
