@@ -67,6 +67,7 @@ public static class FirstScene
         BuildMovieManager();
         Make.Add<MovieMusicManager>(Make.Root("MovieMusicManager"));
         CutsceneObjects.Build();
+        Make.Add<ProgressManager>(Make.Root("ProgressManager"));
         Make.Add<RALNONOPersistentInventory>(Make.Root("RALNONOPersistentInventory"));
         Make.Add<RALNONOItemInteractions>(Make.Root("RALNONOItemInteractions"), i => Make.Set(i, "itemInteractions", OfficeItems.Interactions()));
         OfficeItems.BuildCloseupView();
