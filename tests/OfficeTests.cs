@@ -143,6 +143,8 @@ public class OfficeTests
     public void DeskPhoneKeepsANumberOutsideItsPuzzleUntilHungUp()
     {
         using HostSession host = Office();
+        // A quick tap on a hole dials nothing and leaves the dial free to turn.
+        host.TapOn("Hole9").Wait(1f);
         Dial(host, "413");
         Assert.Equal("413", Text(host, "PhoneNumberText"));
         host.TapOn("HangUpButton");
