@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static LevelTests;
 using Shown = HostSession.Shown;
 
 /// <summary>
@@ -21,16 +22,6 @@ public class GadgetTests
         return host;
     }
 
-    static List<Shown> Until(HostSession host, Func<List<Shown>, bool> done)
-    {
-        for (int i = 0; i < 120; i++, host.Wait(0.5f))
-        {
-            List<Shown> shown = host.Show();
-            if (done(shown)) return shown;
-        }
-        throw new TimeoutException(host.Log);
-    }
-
     static bool Shows(List<Shown> shown, string rest)
     {
         return shown.Any(s => s.Rest.Contains(rest));
@@ -40,11 +31,6 @@ public class GadgetTests
     {
         if (name.Length > 3) return shown.First(s => s.Name == name + "Hole" + row);
         return shown.Where(s => s.Name == "CircuitHole" + name[2]).ElementAt(name[1] - '1');
-    }
-
-    static bool At(Shown a, Shown b)
-    {
-        return Math.Abs(a.X - b.X) < 0.05f && Math.Abs(a.Y - b.Y) < 0.05f;
     }
 
     static void Drag(HostSession host, float x1, float y1, float x2, float y2)
