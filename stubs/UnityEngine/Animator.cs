@@ -27,7 +27,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public readonly List<string> triggers = new List<string>();
         public string currentState = string.Empty;
@@ -41,34 +40,14 @@ namespace UnityEngine
             currentState = triggerStates.TryGetValue(name, out string state) ? state : name;
         }
 
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
-        }
-
         public void SetBool(string name, bool value)
         {
             parameters[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            return parameters.TryGetValue(name, out object v) && v is bool b && b;
-        }
-
         public void SetFloat(string name, float value)
         {
             parameters[name] = value;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            parameters[name] = value;
-        }
-
-        public void Play(string stateName)
-        {
-            currentState = stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -18,8 +18,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         bool playing;
         float startTime;
 
@@ -43,17 +41,7 @@ namespace UnityEngine
             if (clip != null) played.Add(clip.name);
         }
 
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-            if (oneShot != null) played.Add(oneShot.name);
-        }
-
         public void Stop()
-        {
-            playing = false;
-        }
-
-        public void Pause()
         {
             playing = false;
         }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-
         /// <summary>The camera of the active object tagged MainCamera.</summary>
         public static Camera main
         {
@@ -19,11 +17,6 @@ namespace UnityEngine
         {
             return new Vector3(position.x, position.y, transform.position.z + position.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x, position.y, position.z - transform.position.z);
-        }
     }
 
     public enum CursorMode
@@ -35,7 +28,6 @@ namespace UnityEngine
     public static class Cursor
     {
         public static Texture2D texture { get; private set; }
-        public static bool visible = true;
 
         public static void SetCursor(Texture2D tex, Vector2 hotspot, CursorMode mode)
         {

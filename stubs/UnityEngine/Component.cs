@@ -33,18 +33,12 @@ namespace UnityEngine
             set { if (attachedTo != null) attachedTo.name = value; else base.name = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return attachedTo.tag == t;
-        }
-
         public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
         public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
         public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return attachedTo.GetComponentsInParent<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -116,22 +110,6 @@ namespace UnityEngine
                 if (co.owner == this) co.Stop();
             }
         }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.SendMessage(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class YieldInstruction
@@ -146,36 +124,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    public class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     /// <summary>
@@ -246,8 +194,6 @@ namespace UnityEngine
                 switch (yielded)
                 {
                     case null:
-                    case WaitForEndOfFrame _:
-                    case WaitForFixedUpdate _:
                         resumeFrame = Time.frameCount + 1;
                         return;
                     case WaitForSeconds wait:

@@ -24,9 +24,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<KeyValuePair<string, AsyncOperation>> pendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
 
-        /// <summary>Exceptions thrown by the game's messages and coroutines (they are logged, as the engine does).</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
-
         internal static bool BuildingAsset;
 
         public static string ActiveSceneName { get; private set; } = string.Empty;
@@ -68,12 +65,6 @@ namespace UnityEngine
             prefab = BuildAsset(build);
             prefabs[path] = prefab;
             return prefab;
-        }
-
-        /// <summary>Loads a registered scene at once, outside the frame loop (the first scene).</summary>
-        public static void LoadSceneNow(string name)
-        {
-            LoadScene(name, null);
         }
 
         // ---- Frame loop (stand-in only) ----
@@ -349,7 +340,6 @@ namespace UnityEngine
 
         internal static void ReportException(Exception e)
         {
-            Exceptions.Add(e);
             Debug.Log("Exception: " + e);
         }
 

@@ -18,9 +18,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
@@ -46,9 +44,7 @@ namespace UnityEngine
 
         static readonly SortedDictionary<int, Finger> fingers = new SortedDictionary<int, Finger>();
         static Touch[] current = new Touch[0];
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> downThisFrame = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> upThisFrame = new HashSet<KeyCode>();
 
@@ -64,16 +60,11 @@ namespace UnityEngine
             get { return current.Length; }
         }
 
-        public static Touch GetTouch(int index)
-        {
-            return current[index];
-        }
-
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKey(KeyCode key)
         {
-            return held.Contains(key) || downThisFrame.Contains(key);
+            return downThisFrame.Contains(key);
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -89,11 +80,6 @@ namespace UnityEngine
         public static bool anyKeyDown
         {
             get { return downThisFrame.Count > 0; }
-        }
-
-        public static bool anyKey
-        {
-            get { return held.Count > 0 || downThisFrame.Count > 0; }
         }
 
         // ---- Feed (stand-in only): what the coming frame sees ----
@@ -122,31 +108,10 @@ namespace UnityEngine
             pressed.Add(key);
         }
 
-        /// <summary>A key goes down and stays held until ReleaseKey.</summary>
-        public static void HoldKey(KeyCode key)
-        {
-            pressed.Add(key);
-            held.Add(key);
-        }
-
-        public static void ReleaseKey(KeyCode key)
-        {
-            released.Add(key);
-        }
-
         internal static void BeginFrame()
         {
             upThisFrame.Clear();
-            foreach (KeyCode k in downThisFrame)
-            {
-                if (!held.Contains(k)) upThisFrame.Add(k);
-            }
-            foreach (KeyCode k in released)
-            {
-                held.Remove(k);
-                upThisFrame.Add(k);
-            }
-            released.Clear();
+            upThisFrame.UnionWith(downThisFrame);
             downThisFrame.Clear();
             downThisFrame.UnionWith(pressed);
             pressed.Clear();
@@ -169,9 +134,7 @@ namespace UnityEngine
                 {
                     fingerId = pair.Key,
                     position = f.position,
-                    deltaPosition = f.position - f.lastPosition,
-                    phase = phase,
-                    tapCount = 1
+                    phase = phase
                 });
                 if (phase == TouchPhase.Ended) endedShown.Add(pair.Key);
                 f.began = false;

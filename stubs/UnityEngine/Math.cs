@@ -540,7 +540,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Clamp01(t);
         }
-
     }
 
     /// <summary>Random numbers from one shared generator.</summary>

@@ -57,8 +57,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
         Vector2? sizeValue;
 
         /// <summary>The drawn size; the sprite's own size until set.</summary>
@@ -78,18 +76,10 @@ namespace UnityEngine
         }
     }
 
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point
-    }
-
     public class Light : Behaviour
     {
         public float intensity = 1f;
         public Color color = Color.white;
-        public LightType type = LightType.Point;
     }
 }
 

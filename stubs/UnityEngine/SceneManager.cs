@@ -4,21 +4,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>The load happens at the end of the current frame.</summary>
@@ -32,11 +22,6 @@ namespace UnityEngine.SceneManagement
             AsyncOperation op = new AsyncOperation();
             Engine.RequestLoad(sceneName, op);
             return op;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.ActiveSceneName };
         }
     }
 }

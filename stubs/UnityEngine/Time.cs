@@ -6,17 +6,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale = 1f;
-
-        public static float unscaledDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return Engine.FrameTime; }
-        }
 
         internal static void Advance(float step)
         {

@@ -91,15 +91,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTF)
-            {
-                if (t == other) return true;
-            }
-            return false;
-        }
-
         /// <summary>A child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string path)
         {
@@ -119,11 +110,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTF == null ? 0 : parentTF.children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)
@@ -183,12 +169,6 @@ namespace UnityEngine
             set { localRotation = parentTF == null ? value : Quaternion.Inverse(parentTF.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return parentTF == null ? localScl : Vector3.Scale(parentTF.lossyScale, localScl); }
@@ -197,11 +177,6 @@ namespace UnityEngine
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -216,21 +191,11 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return rotation * Vector3.Scale(lossyScale, v);
-        }
-
         public Vector3 InverseTransformVector(Vector3 v)
         {
             Vector3 local = Quaternion.Inverse(rotation) * v;
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 v)
-        {
-            return rotation * v;
         }
 
         public void Translate(Vector3 translation)
@@ -279,27 +244,9 @@ namespace UnityEngine
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
         public Rect rect
         {
             get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
         }
 
         /// <summary>Whether a screen (= world) point lies inside the rect.</summary>

@@ -30,7 +30,6 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public bool preserveAspect;
-        public float fillAmount = 1f;
     }
 
     public class Text : Graphic
@@ -137,30 +136,10 @@ namespace TMPro
 {
     using UnityEngine;
 
-    public enum TextAlignmentOptions
-    {
-        Left,
-        Center,
-        Right
-    }
-
     public class TMP_Text : UnityEngine.UI.Graphic
     {
         public string text = string.Empty;
         public float fontSize = 36f;
-        public TextAlignmentOptions alignment;
-        public int maxVisibleCharacters = 99999;
-
-        public float alpha
-        {
-            get { return color.a; }
-            set { color = new Color(color.r, color.g, color.b, value); }
-        }
-
-        public void SetText(string value)
-        {
-            text = value;
-        }
     }
 
     /// <summary>World-space text.</summary>
