@@ -216,7 +216,8 @@ public static class MainMenu2D
             specificToPuzzles = new List<PuzzleID> { PuzzleID.P2_1 },
             onDialEvents = new UnityEvent(),
         };
-        doorService.onDialEvents.AddListener(() => MovieManager.PlayMovie("PuzzleSceneMovieData"));
+        StaticFunctionProxy proxy = Make.Add<StaticFunctionProxy>(phone);
+        doorService.onDialEvents.AddListener(() => proxy.MovieManager_PlayMovie("PuzzleSceneMovieData"));
         TextMeshPro number = Make.Tmp(phone, "PhoneNumberText", 0f, 1.8f);
         DeskPhoneManager manager = Make.Add<DeskPhoneManager>(phone, m =>
         {
