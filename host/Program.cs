@@ -12,8 +12,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    const float TapFrames = 2;
-
     public static int Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;

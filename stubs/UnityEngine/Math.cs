@@ -545,37 +545,24 @@ namespace UnityEngine
     /// <summary>Random numbers from one shared generator.</summary>
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-        private static readonly object gate = new object();
+        private static readonly System.Random generator = new System.Random();
 
         /// <summary>A value from 0 to 1, both included.</summary>
         public static float value
         {
-            get
-            {
-                lock (gate)
-                    return generator.Next(0, (1 << 24) + 1) / (float)(1 << 24);
-            }
+            get { return generator.Next(0, (1 << 24) + 1) / (float)(1 << 24); }
         }
 
         /// <summary>An int from min up to but not including max; min when the two are equal.</summary>
         public static int Range(int minInclusive, int maxExclusive)
         {
-            lock (gate)
-            {
-                if (maxExclusive > minInclusive)
-                    return generator.Next(minInclusive, maxExclusive);
-                if (maxExclusive < minInclusive)
-                    return maxExclusive + 1 + generator.Next(0, minInclusive - maxExclusive);
-                return minInclusive;
-            }
+            return maxExclusive > minInclusive ? generator.Next(minInclusive, maxExclusive) : minInclusive;
         }
 
         /// <summary>A float from min to max, both included.</summary>
         public static float Range(float minInclusive, float maxInclusive)
         {
-            float t = value;
-            return minInclusive + (maxInclusive - minInclusive) * t;
+            return minInclusive + (maxInclusive - minInclusive) * value;
         }
     }
 }

@@ -1,9 +1,8 @@
 // Stand-in for the engine (see README.md): PlayerPrefs, kept in PlayerPrefs.txt under persistentDataPath.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,117 +13,57 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        private const string FileName = "PlayerPrefs.txt";
-
-        private static readonly object gate = new object();
         private static Dictionary<string, object> entries;
 
         public static int GetInt(string key)
         {
-            lock (gate)
-            {
-                object value;
-                if (Entries.TryGetValue(key, out value) && value is int)
-                    return (int)value;
-                return 0;
-            }
+            return Entries.TryGetValue(key, out object value) && value is int i ? i : 0;
         }
 
         public static void SetInt(string key, int value)
         {
-            lock (gate)
-            {
-                Entries[key] = value;
-                Write();
-            }
+            Set(key, value);
         }
 
         public static float GetFloat(string key)
         {
-            lock (gate)
-            {
-                object value;
-                if (Entries.TryGetValue(key, out value) && value is float)
-                    return (float)value;
-                return 0f;
-            }
+            return Entries.TryGetValue(key, out object value) && value is float f ? f : 0f;
         }
 
         public static void SetFloat(string key, float value)
         {
-            lock (gate)
-            {
-                Entries[key] = value;
-                Write();
-            }
-        }
-
-        /// <summary>
-        /// Stand-in only: forgets what was read, so the next call reads the file again (for a test
-        /// that points persistentDataPath elsewhere).
-        /// </summary>
-        internal static void Reset()
-        {
-            lock (gate)
-                entries = null;
+            Set(key, value);
         }
 
         private static string FilePath
         {
-            get { return Path.Combine(Application.persistentDataPath, FileName); }
+            get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); }
         }
 
         private static Dictionary<string, object> Entries
         {
             get
             {
-                if (entries == null)
-                    entries = Read();
+                if (entries != null) return entries;
+                entries = new Dictionary<string, object>();
+                if (!File.Exists(FilePath)) return entries;
+                foreach (string line in File.ReadAllLines(FilePath))
+                {
+                    string[] parts = line.Split('\t', 3);
+                    if (parts.Length < 3) continue;
+                    if (parts[0] == "int") entries[parts[2]] = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                    else entries[parts[2]] = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                }
                 return entries;
             }
         }
 
-        private static Dictionary<string, object> Read()
+        private static void Set(string key, object value)
         {
-            Dictionary<string, object> result = new Dictionary<string, object>();
-            string path = FilePath;
-            if (!File.Exists(path))
-                return result;
-            foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-            {
-                string[] parts = line.Split('\t', 3);
-                if (parts.Length < 3)
-                    continue;
-                if (parts[0] == "int")
-                {
-                    int i;
-                    if (int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-                        result[parts[2]] = i;
-                }
-                else if (parts[0] == "float")
-                {
-                    float f;
-                    if (float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f))
-                        result[parts[2]] = f;
-                }
-            }
-            return result;
-        }
-
-        private static void Write()
-        {
-            StringBuilder text = new StringBuilder();
-            foreach (KeyValuePair<string, object> entry in entries)
-            {
-                string type = entry.Value is int ? "int" : "float";
-                string value = entry.Value is int
-                    ? ((int)entry.Value).ToString(CultureInfo.InvariantCulture)
-                    : ((float)entry.Value).ToString("R", CultureInfo.InvariantCulture);
-                text.Append(type).Append('\t').Append(value).Append('\t').Append(entry.Key).Append('\n');
-            }
-            string path = FilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, text.ToString(), new UTF8Encoding(false));
+            Entries[key] = value;
+            File.WriteAllLines(FilePath, entries.Select(e => e.Value is int i
+                ? "int\t" + i.ToString(CultureInfo.InvariantCulture) + "\t" + e.Key
+                : "float\t" + ((float)e.Value).ToString("R", CultureInfo.InvariantCulture) + "\t" + e.Key));
         }
     }
 }
