@@ -17,6 +17,5 @@ public enum CharacterEnum
     LINCOLN,
     REAGAN,
     NEWSCASTER,
-    KHRUSHCHEV,
-    MELVIN
+    KHRUSHCHEV
 }

@@ -1,5 +1,5 @@
-// Stand-in for the engine (see README.md): an animator that keeps the parameters and triggers set on it;
-// the current state is the last one played or triggered.
+// Stand-in for the engine (see README.md): an animator whose current state is the last one triggered;
+// parameters set on it are taken and not kept, since nothing reads them back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,8 +27,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public readonly List<string> triggers = new List<string>();
         public string currentState = string.Empty;
 
         /// <summary>Stand-in only: which trigger leads to which state name.</summary>
@@ -36,18 +34,15 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
             currentState = triggerStates.TryGetValue(name, out string state) ? state : name;
         }
 
         public void SetBool(string name, bool value)
         {
-            parameters[name] = value;
         }
 
         public void SetFloat(string name, float value)
         {
-            parameters[name] = value;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -21,9 +21,6 @@ namespace UnityEngine
         bool playing;
         float startTime;
 
-        /// <summary>Stand-in only: the clips this source has played, newest last.</summary>
-        public readonly System.Collections.Generic.List<string> played = new System.Collections.Generic.List<string>();
-
         public bool isPlaying
         {
             get { return playing && clip != null && (loop || Time.time - startTime < clip.length / Mathf.Max(0.01f, Mathf.Abs(pitch))); }
@@ -38,7 +35,6 @@ namespace UnityEngine
         {
             playing = true;
             startTime = Time.time;
-            if (clip != null) played.Add(clip.name);
         }
 
         public void Stop()

@@ -102,14 +102,6 @@ namespace UnityEngine
         {
             if (routine != null && routine.owner == this) routine.Stop();
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines)
-            {
-                if (co.owner == this) co.Stop();
-            }
-        }
     }
 
     public class YieldInstruction

@@ -26,8 +26,6 @@ namespace UnityEngine
 
         internal static bool BuildingAsset;
 
-        public static string ActiveSceneName { get; private set; } = string.Empty;
-
         // ---- Registration (stand-in only) ----
 
         /// <summary>Registers what loading the named scene builds.</summary>
@@ -371,7 +369,6 @@ namespace UnityEngine
             {
                 if (p.Key.destroyed) pendingDestroys.Remove(p);
             }
-            ActiveSceneName = name;
             if (scenes.TryGetValue(name, out Action build))
             {
                 build();
@@ -385,7 +382,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace = false)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceGO = original as GameObject ?? (original as Component)?.gameObject;
@@ -413,11 +410,6 @@ namespace UnityEngine
                 Quaternion r = rotation ?? Quaternion.identity;
                 tf.rotation = r.x == 0f && r.y == 0f && r.z == 0f && r.w == 0f ? Quaternion.identity : r;
             }
-            else if (parent != null && worldSpace)
-            {
-                tf.position = sourceGO.transform.position;
-                tf.rotation = sourceGO.transform.rotation;
-            }
             if (copy.activeInHierarchy) OnBecameActive(copy);
             return map[original];
         }
@@ -438,7 +430,6 @@ namespace UnityEngine
             copy.isAsset = BuildingAsset;
             if (!copy.isAsset) allObjects.Add(copy);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.SetActiveSilently(source.activeSelf);
             map[source] = copy;
             foreach (Component c in source.components)

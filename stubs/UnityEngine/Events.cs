@@ -33,11 +33,6 @@ namespace UnityEngine.Events
             return calls.ToArray();
         }
 
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
-
         /// <summary>Stand-in only (Instantiate): takes the other event's listeners, each rebound to the target remap gives.</summary>
         internal void CopyCallsFrom(UnityEventBase other, Func<object, object> remap)
         {

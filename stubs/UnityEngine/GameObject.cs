@@ -13,7 +13,6 @@ namespace UnityEngine
         bool activeSelfValue = true;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {

@@ -72,12 +72,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -94,12 +88,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Transform parent)
         {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Engine.Clone(original, parent, null, null, instantiateInWorldSpace);
+            return Engine.Clone(original, parent, null, null);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -112,19 +101,9 @@ namespace UnityEngine
             return Engine.Clone(original, parent, position, rotation);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, instantiateInWorldSpace);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

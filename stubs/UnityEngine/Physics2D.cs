@@ -38,9 +38,6 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
         public float gravityScale = 1f;
         public float mass = 1f;
-        public bool simulated = true;
-        public Vector2 totalForce;
-        public float totalTorque;
 
         public Vector2 position
         {
@@ -60,7 +57,6 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            totalForce += force;
             if (mode == ForceMode2D.Impulse && bodyType == RigidbodyType2D.Dynamic) velocity += force / mass;
         }
 
@@ -71,7 +67,6 @@ namespace UnityEngine
 
         public void AddTorque(float torque, ForceMode2D mode)
         {
-            totalTorque += torque;
             if (mode == ForceMode2D.Impulse && bodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / mass;
         }
     }

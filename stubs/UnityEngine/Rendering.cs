@@ -88,6 +88,5 @@ namespace UnityEngine.Rendering
     /// <summary>Draw-order grouping; the scripts only import its namespace.</summary>
     public class SortingGroup : Behaviour
     {
-        public int sortingOrder;
     }
 }

@@ -45,16 +45,6 @@ namespace UnityEngine
             get { return parentTF == null ? this : parentTF.root; }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(children).GetEnumerator();
@@ -241,8 +231,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(1f, 1f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         public Rect rect
         {

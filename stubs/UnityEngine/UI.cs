@@ -19,11 +19,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
     }
 
     public class Image : Graphic
@@ -91,7 +86,7 @@ namespace UnityEngine.UI
                 {
                     if (c is Graphic g && g.enabled && g.raycastTarget && go.transform is RectTransform rt && rt.ContainsWorldPoint(eventData.position))
                     {
-                        hits.Add(new RaycastResult { gameObject = go, module = this });
+                        hits.Add(new RaycastResult { gameObject = go });
                         break;
                     }
                 }
@@ -128,7 +123,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public UnityEngine.UI.GraphicRaycaster module;
     }
 }
 
