@@ -154,11 +154,11 @@ public class DialogueManager : MonoBehaviour
 
 		curPortrait.SetTalking(false);
 
-		// Waits for a fresh touch or key press. Interrupted lines never wait, and the wait also
-		// ends once the cutscene manager stops accepting input.
-		while (!dLine.isInterrupted && cutsceneManager.AcceptingInput()
-			&& (Input.touchCount < 1 || Input.touches[0].phase != TouchPhase.Began)
-			&& !Input.anyKeyDown)
+		// Waits until the cutscene manager accepts input again, then for a fresh touch or key press.
+		// Interrupted lines never wait.
+		while (!dLine.isInterrupted && (!cutsceneManager.AcceptingInput()
+			|| (Input.touchCount < 1 || Input.touches[0].phase != TouchPhase.Began)
+			&& !Input.anyKeyDown))
 		{
 			yield return null;
 		}

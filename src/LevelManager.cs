@@ -347,13 +347,12 @@ public class LevelManager: MonoBehaviour
         // Update wave
         if (arcadeWaveCallsRouted >= currentArcadeWave.numCallsRequired)
         {
-            // When no waves remain, the last wave is kept and its counter is not reset, so the
-            // separator and clear repeat every frame.
+            // When no waves remain, the last wave repeats.
             if (arcadeModeData.waves.Count > 0)
             {
                 currentArcadeWave = arcadeModeData.waves.Dequeue();
-                arcadeWaveCallsRouted = 0;
             }
+            arcadeWaveCallsRouted = 0;
 
 
             // Clear calls to build up
@@ -807,9 +806,7 @@ public class LevelManager: MonoBehaviour
         lrd.levelResults = curLevelResults;
         lrd.switchboardCircuitData = switchboard.GetCircuitSlotData().ToArray();
         GenerateCurrentQuickSelectData(ref lrd);
-        // The list is shared, not copied, so prefab events added later also show up in this
-        // snapshot.
-        lrd.prefabEvents = prefabEventsToRestore;
+        lrd.prefabEvents = new List<PrefabEvent>(prefabEventsToRestore);
         GameManager.SetCurrentRestoreData(lrd);
     }
 

@@ -223,6 +223,7 @@ public class MovieManager : MonoBehaviour
         yield return RALNONOImageUtils.FadeTextAlpha(tapToSkipText, tapToSkipTextFadeTime, 1.0f, 0.0f);
 
         recentInput = false;
+        waitForSkipCoroutine = null;
         yield return null;
     }
 

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// When a touch ends, plays an optional sound, then turns on and off the listed objects; taps and
-/// other touch events do nothing.
+/// When a touch ends or taps, plays an optional sound, then turns on and off the listed objects; other
+/// touch events do nothing.
 /// </summary>
 public class PuzzleElement : RALNONOTouchRegistree
 {
@@ -41,7 +41,7 @@ public class PuzzleElement : RALNONOTouchRegistree
 
     public override void OnTap()
     {
-
+        OnTouchEnd();
     }
 
     public override void OnTouchContinue()

@@ -46,6 +46,7 @@ public class RALNONOItemCloseupView : MonoBehaviour
     private void DisplayItem_Private(RALNONOItemData id)
     {
         frontSpr.sprite = id.frontCloseup;
+        showingFront = true;
         backButton.gameObject.SetActive(true);
         StartCoroutine(RALNONOImageUtils.ActivateThenFadeImageIn(bgSpr, 0.5f, 0.67f));
         StartCoroutine(RALNONOImageUtils.ActivateThenFadeImageIn(frontSpr, 0.5f, 1.0f));
