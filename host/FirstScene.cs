@@ -23,7 +23,8 @@ public static class FirstScene
             c.highlightTex = new Texture2D(32, 32) { name = "CursorHighlight" };
         });
 
-        Make.Add<GameManager>(Make.Root("GameManager"));
+        // The debug settings as a shipped build has them: all off.
+        Make.Add<GameManager>(Make.Root("GameManager"), g => g.generateBlankSaveOnStartup = false);
 
         GameObject load = Make.Root("LoadManager");
         Make.Add<Canvas>(load, c => c.sortingOrder = 100);

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes a level ends in: "LevelResults" (ResultsScreenManager with its five texts and a button back
-/// to the office) and "GameOver" (a button back to the office, and one that retries the level from its
-/// last checkpoint).
+/// to the office) and "GameOver" (GameOverScreenManager with a button back to the office, and one that
+/// retries the level from its last checkpoint).
 /// </summary>
 public static class LevelEndScenes
 {
@@ -31,10 +31,10 @@ public static class LevelEndScenes
     static void BuildGameOver()
     {
         GameObject root = Make.Root("GameOverScreen");
+        GameOverScreenManager gameOver = Make.Add<GameOverScreenManager>(root);
         Make.Tmp(root, "GameOverText", 0f, 2f, "Game Over");
-        MainMenu2D.OfficeButton(root, "OfficeButton", -2f, -2f, "Office").onTapEvent.AddListener(() => GameManager.instance.EnterLevel("MainMenu2D"));
-        MainMenu2D.OfficeButton(root, "RetryButton", 2f, -2f, "Retry").onTapEvent.AddListener(
-            () => GameManager.EnterLevel("MainLevel2D", new LoadParameters(), GameManager.GetCurrentLevelScriptFilename(), false));
+        MainMenu2D.OfficeButton(root, "OfficeButton", -2f, -2f, "Office").onTapEvent.AddListener(gameOver.ExitToOffice);
+        MainMenu2D.OfficeButton(root, "RetryButton", 2f, -2f, "Retry").onTapEvent.AddListener(gameOver.RetryFromCheckpoint);
         Make.Wake();
     }
 }

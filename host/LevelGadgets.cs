@@ -33,7 +33,12 @@ public static class LevelGadgets
             g.maxCharges = charges;
             g.fullRechargeTime = 25f;
             g.chargeLights = Enumerable.Range(0, charges).Select(i =>
-                Make.Add<Animator>(Make.SpriteObj(root, "ChargeLight" + (i + 1), 0.25f * i - 0.25f, -0.4f, "ChargeLight", 0.2f, 0.2f).gameObject)).ToArray();
+            {
+                GameObject light = Make.SpriteObj(root, "ChargeLight" + (i + 1), 0.25f * i - 0.25f, -0.4f, "ChargeLight", 0.2f, 0.2f).gameObject;
+                Animator animator = Make.Add<Animator>(light);
+                Make.Add<RALNONOAnimPauser>(light);
+                return animator;
+            }).ToArray();
             Make.Set(g, "breakChance", breakChance);
             Make.Set(g, "breakChanceIncrease", breakChanceIncrease);
             Make.Set(g, "gadgetEffects", effects.ToList());
@@ -65,11 +70,7 @@ public static class LevelGadgets
             Slot(dial, "QuickSelect" + (i + 1), 1.2f * Mathf.Cos(angle), 1.2f * Mathf.Sin(angle));
         }
         InventoryRotaryView view = Make.Add<InventoryRotaryView>(dial);
-        MainMenu2D.OfficeButton(dial, "QuickSelectDial", 0f, 0f, "Quick Select").onTapEvent.AddListener(() =>
-        {
-            if (view.IsOpen()) view.Close();
-            else view.Open();
-        });
+        MainMenu2D.OfficeButton(dial, "QuickSelectDial", 0f, 0f, "Quick Select").onTapEvent.AddListener(view.ToggleOpen);
         return view;
     }
 

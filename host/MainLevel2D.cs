@@ -84,9 +84,12 @@ public static class MainLevel2D
         manager.onLevelPaused.AddListener(() => overlay.SetActive(true));
         manager.onLevelUnpaused.AddListener(() => overlay.SetActive(false));
 
-        // Found by name by the power outage, which sets the light's animator flickering.
+        // Found by name by the power outage, which sets the light's animator flickering; a pause holds it.
         GameObject room = Make.Root("RoomLightController");
-        Make.Add<RALNONOLightController>(room, c => Make.Set(c, "lights", new List<Light> { Make.Add<Light>(Make.Add<Animator>(Make.Child(room, "RoomLight")).gameObject) }));
+        GameObject roomLight = Make.Child(room, "RoomLight");
+        Make.Add<Animator>(roomLight);
+        Make.Add<RALNONOAnimPauser>(roomLight);
+        Make.Add<RALNONOLightController>(room, c => Make.Set(c, "lights", new List<Light> { Make.Add<Light>(roomLight) }));
         Make.Root("LowerLip", 0f, -4.6f);
         Make.Wake();
     }

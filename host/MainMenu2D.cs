@@ -167,11 +167,8 @@ public static class MainMenu2D
         {
             int slot = i;
             RALNONOButton folder = OfficeButton(cabinet, "Folder" + i, 0f, 1.5f - 0.8f * i, i == 0 ? "Autosave" : "File " + i);
-            folder.onTapEvent.AddListener(() =>
-            {
-                display.SetActive(true);
-                files.DisplaySave(slot);
-            });
+            folder.onTapEvent.AddListener(() => display.SetActive(true));
+            folder.onTapEvent.AddListener(() => files.DisplaySave(slot));
             folders[i] = folder.gameObject;
         }
         display.SetActive(false);

@@ -28,7 +28,7 @@ public static class Program
             {
                 Run(parts);
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
             {
                 Console.WriteLine("unknown command: " + line);
             }
@@ -85,7 +85,7 @@ public static class Program
         Engine.Step();
     }
 
-    /// <summary>Each active object that shows a text or an image, plays a sound or takes touches: name, position, text.</summary>
+    /// <summary>Each active object that shows a text or an image, holds its animation, plays a sound or takes touches: name, position, text.</summary>
     static void Show()
     {
         foreach (GameObject root in Engine.RootObjects())
@@ -112,6 +112,9 @@ public static class Program
                             break;
                         case AudioSource src when src.isPlaying:
                             what.Append(string.Format(CultureInfo.InvariantCulture, " plays {0} {1:0.##}", src.clip.name, src.volume));
+                            break;
+                        case Animator anim when !anim.enabled:
+                            what.Append(" animation held");
                             break;
                         case RALNONOTouchRegistree _:
                         case Button _:

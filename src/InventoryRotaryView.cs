@@ -54,6 +54,15 @@ public class InventoryRotaryView : RALNONOMenu
         return isOpen;
     }
 
+    /// <summary>
+    /// The button at the dial's centre: opens the dial when it is closed, closes it when it is open.
+    /// </summary>
+    public void ToggleOpen()
+    {
+        if (isOpen) Close();
+        else Open();
+    }
+
     protected override IEnumerator OnOpen_Coroutine()
     {
         SetSlotsShown(true);

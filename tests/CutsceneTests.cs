@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Xunit;
-using static LevelTests;
-using Shown = HostSession.Shown;
+using static HostSession;
 
 /// <summary>
 /// World2Level4 ("MainLevel2D" from the office's "LevelW2_4"): its opening cutscene, the tutorials, the
@@ -12,19 +10,6 @@ using Shown = HostSession.Shown;
 /// </summary>
 public class CutsceneTests
 {
-    static HostSession Enter()
-    {
-        HostSession host = new HostSession();
-        host.Wait(10f).TapOn("LevelW2_4").Wait(2.5f);
-        return host;
-    }
-
-    /// <summary>The shown object with this name, or null.</summary>
-    static Shown Get(List<Shown> shown, string name)
-    {
-        return shown.FirstOrDefault(s => s.Name == name);
-    }
-
     static bool Says(List<Shown> shown, string name, string text)
     {
         return shown.Any(s => s.Name == name && s.Text == text);
@@ -33,7 +18,7 @@ public class CutsceneTests
     /// <summary>Waits for the whole text, then taps to go on.</summary>
     static List<Shown> Read(HostSession host, string name, string text)
     {
-        List<Shown> shown = Until(host, s => Says(s, name, text));
+        List<Shown> shown = host.Until(s => Says(s, name, text));
         host.Tap(0f, 0f);
         return shown;
     }
@@ -43,43 +28,10 @@ public class CutsceneTests
         return Math.Abs(a.X - x) < 0.05f && Math.Abs(a.Y - y) < 0.05f;
     }
 
-    /// <summary>Board circuit slots; a circuit's holes A and B sit 0.75 left and right of its slot.</summary>
-    static readonly float[][] Slots = { new[] { -2.5f, 2f }, new[] { 2.5f, 2f }, new[] { -2.5f, -1f } };
-
-    /// <summary>Where a hole is: a hole's name, or "SlotNA"/"SlotNB" for circuit N's holes.</summary>
-    static float[] Pos(List<Shown> shown, string hole)
-    {
-        if (!hole.StartsWith("Slot")) return new[] { Get(shown, hole).X, Get(shown, hole).Y };
-        float[] slot = Slots[hole[4] - '1'];
-        return new[] { slot[0] + (hole[5] == 'A' ? -0.75f : 0.75f), slot[1] };
-    }
-
-    static void Drag(HostSession host, float x1, float y1, float x2, float y2, float seconds = 0.5f)
-    {
-        host.Send(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3} {4}", x1, y1, x2, y2, seconds));
-    }
-
-    /// <summary>Plugs the wire's ends into the holes, the end for `from` last.</summary>
-    static void Connect(HostSession host, string wire, string from, string to, float seconds = 0.5f)
-    {
-        foreach ((string end, string hole) in new[] { ("EndB", to), ("EndA", from) })
-        {
-            List<Shown> shown = host.Show();
-            float[] h = Pos(shown, hole);
-            Shown e = Get(shown, wire + end);
-            if (!Near(e, h[0], h[1])) Drag(host, e.X, e.Y, h[0], h[1], seconds);
-        }
-    }
-
-    static void Succeeds(HostSession host)
-    {
-        Until(host, s => s.Any(x => x.Rest.Contains("plays CallSuccess")));
-    }
-
     /// <summary>Puts the wires back in their spare holes, so the next call finds no way ready.</summary>
     static void Tidy(HostSession host)
     {
-        for (int i = 1; i <= 3; i++) Connect(host, "Wire" + i, "SpareHole" + (2 * i - 1), "SpareHole" + (2 * i), 0.1f);
+        for (int i = 1; i <= 3; i++) host.Join("Wire" + i, "SpareHole" + (2 * i - 1), "SpareHole" + (2 * i), 0.1f);
     }
 
     static int CallRow(List<Shown> shown)
@@ -91,7 +43,7 @@ public class CutsceneTests
     {
         Read(host, "DialogueText", "Operator, keep this line open. Moscow is listening.");
         Read(host, "DialogueText", "Look at this, Mister President.");
-        Until(host, s => Near(Get(s, "PhotographPanel"), 0f, 1f));
+        host.Until(s => Near(Get(s, "PhotographPanel"), 0f, 1f));
         host.Tap(0f, 0f);
         Read(host, "DialogueText", "Get me Lyndon.");
     }
@@ -99,8 +51,10 @@ public class CutsceneTests
     [Fact]
     public void TheOpeningCutsceneTypesItsLinesMovesPortraitsShowsThePhotoAndWaitsForTapsWithTheLevelPaused()
     {
-        using HostSession host = Enter();
-        List<Shown> shown = Until(host, s => Get(s, "DialogueText") != null);
+        // At text speed 3, a short line is typed before input is accepted again.
+        using HostSession host = Enter("W2_4", "int\t1\tInitialSettingsSet\nfloat\t3\tTextSpeedMultiplier\nfloat\t1\tMusicVolumeMultiplier\n"
+            + "float\t0.8\tSoundEffectVolumeMultiplier\nfloat\t1\tGameSpeedMultiplier\n");
+        List<Shown> shown = host.Until(s => Get(s, "DialogueText") != null);
         string typed = Get(shown, "DialogueText").Text;
         Assert.StartsWith(typed, "Operator, keep this line open. Moscow is listening.");
         Assert.NotEqual("Operator, keep this line open. Moscow is listening.", typed);
@@ -118,7 +72,7 @@ public class CutsceneTests
         Assert.DoesNotContain(shown, s => s.Name.StartsWith("CallerPortrait"));
         host.Tap(0f, 0f);
         Read(host, "DialogueText", "Look at this, Mister President.");
-        shown = Until(host, s => Near(Get(s, "PhotographPanel"), 0f, 1f));
+        shown = host.Until(s => Near(Get(s, "PhotographPanel"), 0f, 1f));
         Assert.Contains("image OvalOfficePhoto", Get(shown, "PhotographPanel").Rest);
         Assert.True(Near(Get(host.Wait(5f).Show(), "PhotographPanel"), 0f, 1f));
         host.Tap(0f, 0f);
@@ -126,15 +80,16 @@ public class CutsceneTests
         // The sound, the overlay text, the photo going and Khrushchev leaving before the last line.
         shown = host.Wait(0.3f).Show();
         Assert.Contains("plays DramaticBoom", Get(shown, "SoundEffectPlayer").Rest);
-        shown = Until(host, s => Says(s, "DialogueText", "Get me Lyndon."));
+        shown = host.Until(s => Says(s, "DialogueText", "Get me Lyndon."));
         Assert.Contains(shown, s => s.Name == "OverlayText" && s.Text == "October 1962");
         Assert.True(Near(Get(shown, "PhotographPanel"), 0f, 9f));
         Assert.Contains(shown, s => s.Name == "Head" && Near(s, -6.5f, 1f));
         Assert.DoesNotContain(shown, s => s.Name == "Head" && s.X > 0f && s.Y > -8f);
+        Assert.True(Says(host.Wait(1f).Show(), "DialogueText", "Get me Lyndon."));
 
         // The last tap ends it: portraits and box go, and the level runs again (the first call rings).
         host.Tap(0f, 0f);
-        shown = Until(host, s => Caller(s) != null);
+        shown = host.Until(s => Caller(s) != null);
         Assert.DoesNotContain(shown, s => s.Name == "Head" || s.Name == "PauseDimBG");
         Assert.True(Get(shown, "DialogueBox").Y < -7f);
     }
@@ -142,8 +97,8 @@ public class CutsceneTests
     /// <summary>The indicator is stretched between the two holes (it sits halfway).</summary>
     static void AssertBetween(List<Shown> shown, string indicator, string a, string b)
     {
-        float[] p = Pos(shown, a), q = Pos(shown, b);
-        Assert.True(Near(Get(shown, indicator), (p[0] + q[0]) / 2f, (p[1] + q[1]) / 2f), indicator + " not between " + a + " and " + b);
+        Shown p = Hole(shown, a), q = Hole(shown, b);
+        Assert.True(Near(Get(shown, indicator), (p.X + q.X) / 2f, (p.Y + q.Y) / 2f), indicator + " not between " + a + " and " + b);
     }
 
     static void FirstCall(HostSession host)
@@ -157,14 +112,14 @@ public class CutsceneTests
         Read(host, "OverlayText", "Try dragging the ends of the wires to connect each of the indicated pairs of sockets.");
 
         // The pairs to join: the caller with the circuit's first hole, its second hole with the recipient.
-        shown = Until(host, s => Get(s, "PairIndicator2") != null);
-        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "Slot1A");
-        AssertBetween(shown, "PairIndicator2", "Slot1B", "RecipientHole" + row);
-        Connect(host, "Wire1", "CallerHole" + row, "Slot1A");
+        shown = host.Until(s => Get(s, "PairIndicator2") != null);
+        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "C1A");
+        AssertBetween(shown, "PairIndicator2", "C1B", "RecipientHole" + row);
+        host.Join("Wire1", "CallerHole" + row, "C1A");
         shown = host.Show();
         Assert.Null(Get(shown, "PairIndicator1"));
         Assert.NotNull(Get(shown, "PairIndicator2"));
-        Connect(host, "Wire2", "Slot1B", "RecipientHole" + row);
+        host.Join("Wire2", "C1B", "RecipientHole" + row);
 
         Read(host, "OverlayText", "Good work!  The Call Dot now has a path to reach its recipient.");
         Assert.Null(Get(host.Show(), "PairIndicator2"));
@@ -177,25 +132,25 @@ public class CutsceneTests
         shown = host.Wait(0.5f).Show();
         Assert.Null(Get(shown, "OverlayText"));
         Assert.NotNull(Get(shown, "TutorialPointer"));
-        Drag(host, 5f, -4.2f, 5f, -4.2f, 0.3f);
+        host.Hold("SpeedButton", 0.3f);
         Assert.Null(Get(host.Show(), "TutorialPointer"));
-        Succeeds(host);
+        Assert.True(host.Succeeds());
         Tidy(host);
     }
 
     /// <summary>The news, then the teaser with its dialogue, each from its movie event, the level paused.</summary>
     static void Movies(HostSession host)
     {
-        List<Shown> shown = Until(host, s => Get(s, "NewsText") != null);
+        List<Shown> shown = host.Until(s => Get(s, "NewsText") != null);
         Assert.Contains("plays NewsTheme", Get(shown, "RALNONOMusicManager").Rest);
         Assert.NotNull(Get(shown, "PauseDimBG"));
-        Until(host, s => Says(s, "NewsText", "More on this story as it develops."));
-        shown = Until(host, s => Get(s, "TeaserPicture") != null);
+        host.Until(s => Says(s, "NewsText", "More on this story as it develops."));
+        shown = host.Until(s => Get(s, "TeaserPicture") != null);
         Assert.Null(Get(shown, "NewsText"));
         Read(host, "DialogueText", "Switchboard. Who is calling on a line that was cut years ago?");
         Read(host, "DialogueText", "Young man, I have a call to place.");
         Read(host, "DialogueText", "Put me through to the future.");
-        Until(host, s => Get(s, "TeaserPicture") == null && Get(s, "PauseDimBG") == null);
+        host.Until(s => Get(s, "TeaserPicture") == null && Get(s, "PauseDimBG") == null);
     }
 
     static void Distortion(HostSession host)
@@ -203,20 +158,20 @@ public class CutsceneTests
         int row = CallRow(Read(host, "OverlayText", "See the white spark orbiting this Call Dot?  That's a Distortion particle."));
         Read(host, "OverlayText", "If a distorted Call Dot reaches its recipient, the call will fail!");
         Read(host, "OverlayText", "You must pass the Call Dot through a Stabilizer gadget to remove the distortion particle.");
-        List<Shown> shown = Until(host, s => Get(s, "PairIndicator2") != null);
-        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "Slot2A");
-        AssertBetween(shown, "PairIndicator2", "Slot2B", "RecipientHole" + row);
+        List<Shown> shown = host.Until(s => Get(s, "PairIndicator2") != null);
+        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "C2A");
+        AssertBetween(shown, "PairIndicator2", "C2B", "RecipientHole" + row);
         // A way through the first circuit, which has no stabilizer, does not do: the call stays held.
-        Connect(host, "Wire1", "CallerHole" + row, "Slot1A");
-        Connect(host, "Wire2", "Slot1B", "RecipientHole" + row);
+        host.Join("Wire1", "CallerHole" + row, "C1A");
+        host.Join("Wire2", "C1B", "RecipientHole" + row);
         shown = host.Wait(1f).Show();
         Assert.NotNull(Get(shown, "PairIndicator1"));
         Assert.True(Near(Get(shown, "CallDot(Clone)"), -6.5f, Get(shown, "CallerHole" + row).Y));
-        Connect(host, "Wire1", "CallerHole" + row, "Slot2A");
-        Connect(host, "Wire2", "Slot2B", "RecipientHole" + row);
+        host.Join("Wire1", "CallerHole" + row, "C2A");
+        host.Join("Wire2", "C2B", "RecipientHole" + row);
         shown = Read(host, "OverlayText", "Stabilizers will lose energy when used.  The gadget's red lights indicate how many charges are left.");
         Assert.True(Near(Get(shown, "TutorialPointer"), 2.5f, 2f));
-        Succeeds(host);
+        Assert.True(host.Succeeds());
         Tidy(host);
     }
 
@@ -226,15 +181,15 @@ public class CutsceneTests
         Read(host, "OverlayText", "Stabilizer gadgets only remove one distortion at a time, so this Call Dot needs to pass through twice.");
         Read(host, "OverlayText", "Create a path that passes through two Stabilizer gadgets.");
         // Through the left stabilizer, then the right one.
-        List<Shown> shown = Until(host, s => Get(s, "PairIndicator3") != null);
-        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "Slot3A");
-        AssertBetween(shown, "PairIndicator3", "Slot3B", "Slot2A");
-        AssertBetween(shown, "PairIndicator2", "Slot2B", "RecipientHole" + row);
-        Connect(host, "Wire1", "CallerHole" + row, "Slot3A");
-        Connect(host, "Wire3", "Slot3B", "Slot2A");
+        List<Shown> shown = host.Until(s => Get(s, "PairIndicator3") != null);
+        AssertBetween(shown, "PairIndicator1", "CallerHole" + row, "C3A");
+        AssertBetween(shown, "PairIndicator3", "C3B", "C2A");
+        AssertBetween(shown, "PairIndicator2", "C2B", "RecipientHole" + row);
+        host.Join("Wire1", "CallerHole" + row, "C3A");
+        host.Join("Wire3", "C3B", "C2A");
         Assert.NotNull(Get(host.Show(), "PairIndicator2"));
-        Connect(host, "Wire2", "Slot2B", "RecipientHole" + row);
-        Succeeds(host);
+        host.Join("Wire2", "C2B", "RecipientHole" + row);
+        Assert.True(host.Succeeds());
         Tidy(host);
     }
 
@@ -247,28 +202,28 @@ public class CutsceneTests
         Assert.Contains("Portrait_KHRUSHCHEV", Get(shown, "RecipientPortrait1").Rest);
         Read(host, "OverlayText", "This is a Quantum Call.  The caller could be either Kennedy or Johnson -- that's up to you.");
         Read(host, "OverlayText", "First, use your wires to create a path from one of the callers to Khrushchev.");
-        Connect(host, "Wire3", "CallerHole1", "RecipientHole1");
-        shown = Until(host, s => Says(s, "OverlayText", "About those missiles in Cuba..."));
+        host.Join("Wire3", "CallerHole1", "RecipientHole1");
+        shown = host.Until(s => Says(s, "OverlayText", "About those missiles in Cuba..."));
         Assert.Contains(shown, s => s.Text == "About those missiles in Cuba..." && Near(s, 0f, 3.3f));
         Read(host, "OverlayText", "This is a preview of what Kennedy will talk about in the upcoming conversation.");
         Read(host, "OverlayText", "Now try connecting Johnson to see what he'll say.");
         // Not submitted yet: the speed button waits for both previews.
-        Drag(host, 5f, -4.2f, 5f, -4.2f, 0.3f);
-        Connect(host, "Wire3", "CallerHole2", "RecipientHole1");
-        shown = Until(host, s => Says(s, "OverlayText", "Let me tell you about Texas..."));
+        host.Hold("SpeedButton", 0.3f);
+        host.Join("Wire3", "CallerHole2", "RecipientHole1");
+        shown = host.Until(s => Says(s, "OverlayText", "Let me tell you about Texas..."));
         Assert.Contains(shown, s => s.Text == "Let me tell you about Texas..." && Near(s, 0f, 1.3f));
         Assert.DoesNotContain(shown, s => s.Text == "About those missiles in Cuba...");
         Read(host, "OverlayText", "Now that you've seen each preview, choose which conversation you'd like to listen in on.");
         shown = Read(host, "OverlayText", "Once you've connected the person you want, press the Fast Forward button to route the call.");
         Assert.NotNull(Get(shown, "CallDot(Clone)"));
-        Assert.True(Near(Until(host, s => Get(s, "TutorialPointer") != null).First(s => s.Name == "TutorialPointer"), 5f, -4.2f));
+        Assert.True(Near(host.Until(s => Get(s, "TutorialPointer") != null).First(s => s.Name == "TutorialPointer"), 5f, -4.2f));
         host.TapOn("SpeedButton");
         // Johnson's side plays.
         shown = Read(host, "DialogueText", "Nikita, come down to the ranch and we'll settle this over barbecue.");
         Assert.DoesNotContain(shown, s => s.Name == "CallDot(Clone)" || s.Name == "TutorialPointer" || s.Name.StartsWith("CallerPortrait"));
         Read(host, "DialogueText", "Only if I may bring my shoe.");
         // Touch comes back once the cutscene has cleared its portraits.
-        Until(host, s => !s.Any(x => x.Name == "Head"));
+        host.Until(s => !s.Any(x => x.Name == "Head"));
         Tidy(host.Wait(0.2f));
     }
 
@@ -280,8 +235,8 @@ public class CutsceneTests
         Read(host, "OverlayText", "First, tap the dial in the upper left to open your Quick Select.");
         host.Wait(0.5f).TapOn("QuickSelectDial");
         Read(host, "OverlayText", "Now drag a replacement Stabilizer into the empty gadget slot.");
-        Shown item = Until(host, s => Get(s, "OverlayText") == null).First(s => s.Name == "Item_SpeedStabilizer");
-        Drag(host, item.X, item.Y, -2.5f, 2f);
+        Shown item = host.Until(s => Get(s, "OverlayText") == null).First(s => s.Name == "Item_SpeedStabilizer");
+        host.Drag(item.X, item.Y, -2.5f, 2f);
         Assert.True(Near(host.Find("Item_SpeedStabilizer"), -2.5f, 2f));
         Read(host, "OverlayText", "Good work.  Your replacement Stabilizer can now be used on Call Dots.");
         Read(host, "OverlayText", "Notice the purple battery - that means this 3-charge Stabilizer has a secondary effect of speeding up any Call Dots it stabilizes.");
@@ -296,7 +251,7 @@ public class CutsceneTests
     [Fact]
     public void LevelFoursTutorialsFinishAsThePlayerDoesWhatTheyAskItsMoviesPlayAndItsQuantumChoiceIsCountedOnceBeaten()
     {
-        using HostSession host = Enter();
+        using HostSession host = Enter("W2_4");
         PassOpening(host);
         FirstCall(host);
         Movies(host);
@@ -306,11 +261,11 @@ public class CutsceneTests
         GadgetPlacement(host);
 
         // The last call goes through the stabilizer just placed, and the level is beaten.
-        int row = CallRow(Until(host, s => Caller(s) != null));
-        Connect(host, "Wire1", "CallerHole" + row, "Slot1A");
-        Connect(host, "Wire2", "Slot1B", "RecipientHole" + row);
-        Assert.Equal("4/4", Get(Until(host, s => Get(s, "CallsRoutedValue") != null), "CallsRoutedValue").Text);
-        SaveData save = Save(host);
+        int row = CallRow(host.Until(s => Caller(s) != null));
+        host.Join("Wire1", "CallerHole" + row, "C1A");
+        host.Join("Wire2", "C1B", "RecipientHole" + row);
+        Assert.Equal("4/4", Get(host.Until(s => Get(s, "CallsRoutedValue") != null), "CallsRoutedValue").Text);
+        SaveData save = host.Save();
         Assert.True(save.levelProgress[LevelID.W2_4].isBeaten);
         Assert.Equal(1, save.quantumCallChoices[CharacterEnum.LBJ]);
         Assert.Equal(0, save.quantumCallChoices[CharacterEnum.JFK]);

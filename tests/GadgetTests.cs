@@ -4,8 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
-using static LevelTests;
-using Shown = HostSession.Shown;
+using static HostSession;
 
 /// <summary>
 /// Gadgets in World2Level2 (stabilizers on circuits 1 and 2, teleporters on 3 and 4; its first four calls
@@ -15,61 +14,22 @@ using Shown = HostSession.Shown;
 /// </summary>
 public class GadgetTests
 {
-    static HostSession Enter(string level)
-    {
-        HostSession host = new HostSession();
-        host.Wait(10f).TapOn("Level" + level).Wait(2.5f);
-        return host;
-    }
-
-    static bool Shows(List<Shown> shown, string rest)
-    {
-        return shown.Any(s => s.Rest.Contains(rest));
-    }
-
-    static Shown Hole(List<Shown> shown, string name, char row)
-    {
-        if (name.Length > 3) return shown.First(s => s.Name == name + "Hole" + row);
-        return shown.Where(s => s.Name == "CircuitHole" + name[2]).ElementAt(name[1] - '1');
-    }
-
-    static void Drag(HostSession host, float x1, float y1, float x2, float y2)
-    {
-        host.Send(FormattableString.Invariant($"drag {x1} {y1} {x2} {y2}"));
-    }
-
     /// <summary>Waits for a call to ring and wires its route, the last wire first, so the dot sets off once all lead on.</summary>
     static void Call(HostSession host, params string[] route)
     {
-        char row = Until(host, s => s.Any(x => x.Name.StartsWith("CallerPortrait"))).First(x => x.Name.StartsWith("CallerPortrait")).Name.Last();
-        string[] holes = route.Prepend("Caller").Append("Recipient").ToArray();
-        for (int i = holes.Length / 2 - 1; i >= 0; i--)
-        {
-            List<Shown> shown = host.Show();
-            string wire = "Wire" + (i + 1);
-            Shown a = shown.First(s => s.Name == wire + "EndA"), b = shown.First(s => s.Name == wire + "EndB");
-            Shown from = Hole(shown, holes[2 * i], row), to = Hole(shown, holes[2 * i + 1], row);
-            if (At(a, to) || At(b, from)) (a, b) = (b, a);
-            if (!At(b, to)) Drag(host, b.X, b.Y, to.X, to.Y);
-            if (!At(a, from)) Drag(host, a.X, a.Y, from.X, from.Y);
-        }
+        char row = Caller(host.Until(s => Caller(s) != null)).Name.Last();
+        string[] holes = route.Prepend("CallerHole" + row).Append("RecipientHole" + row).ToArray();
+        for (int i = holes.Length / 2 - 1; i >= 0; i--) host.Join("Wire" + (i + 1), holes[2 * i], holes[2 * i + 1]);
     }
 
     static Shown Dot(List<Shown> shown)
     {
-        return shown.FirstOrDefault(s => s.Name == "CallDot(Clone)");
-    }
-
-    /// <summary>Whether the call under way succeeds: the sound as its dot goes.</summary>
-    static bool Succeeds(HostSession host)
-    {
-        Until(host, s => Dot(s) != null);
-        return Shows(Until(host, s => Dot(s) == null), "plays CallSuccess");
+        return Get(shown, "CallDot(Clone)");
     }
 
     static void Dialogue(HostSession host, string line)
     {
-        Until(host, s => s.Any(x => x.Name == "DialogueText" && x.Text == line));
+        host.Until(s => s.Any(x => x.Name == "DialogueText" && x.Text == line));
         host.Tap(0f, 0f);
     }
 
@@ -80,7 +40,7 @@ public class GadgetTests
         for (int i = 0; i < times; i++)
         {
             float side = i % 2 == 0 ? -0.8f : 0.8f;
-            Drag(host, handle.X + side, handle.Y + 0.3f, handle.X - side, handle.Y + 0.3f);
+            host.Drag(handle.X + side, handle.Y + 0.3f, handle.X - side, handle.Y + 0.3f);
         }
     }
 
@@ -94,14 +54,14 @@ public class GadgetTests
     {
         using HostSession host = Enter("W2_2");
         Call(host, "C1A", "C1B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
         Call(host, "C1A", "C1B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
         // Its two charges spent, it recharges for 25 seconds: the next call keeps its distortion.
         Call(host, "C1A", "C1B");
-        Assert.False(Succeeds(host));
+        Assert.False(host.Succeeds());
         Call(host, "C1A", "C1B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
         // The third use made the break certain: circuit 1's stabilizer leaves its slot and is gone two seconds later.
         Assert.Equal(2.5f, Assert.Single(host.Wait(2.5f).Show(), s => s.Name == "Item_Stabilizer").X);
     }
@@ -112,7 +72,7 @@ public class GadgetTests
         using HostSession host = Enter("W2_2");
         // No wire leads on from circuit 3: only from circuit 4 can the dot reach the recipient.
         Call(host, "C1A", "C1B", "C3A", "C4B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
     }
 
     [Fact]
@@ -123,7 +83,7 @@ public class GadgetTests
         host.TapOn("QuickSelectDial");
         List<Shown> shown = host.Show();
         Shown item = shown.First(s => s.Name == "Item_SpeedStabilizer"), slot = shown.Where(s => s.Name == "GadgetSlot").ElementAt(1);
-        Drag(host, item.X, item.Y, slot.X, slot.Y);
+        host.Drag(item.X, item.Y, slot.X, slot.Y);
         host.TapOn("QuickSelectDial");
         Assert.DoesNotContain(host.Show(), s => s.Name.StartsWith("QuickSelect") && s.Y < 5f && s.Name != "QuickSelectDial");
 
@@ -132,7 +92,7 @@ public class GadgetTests
         for (int i = 0; i < 600 && (dot == null || dot.Y != 2f || dot.X < 1.75f || dot.X > 2.2f); i++) dot = Dot(host.Wait(0.05f).Show());
         // Across the circuit at twice the dot's two units a second.
         Assert.InRange(Dot(host.Wait(0.2f).Show()).X - dot.X, 0.75f, 0.85f);
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
     }
 
     [Fact]
@@ -140,16 +100,16 @@ public class GadgetTests
     {
         using HostSession host = Enter("W2_3");
         Call(host, "C1A", "C1B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
         Dialogue(host, "The power's out! The board is going dark.");
         Dialogue(host, "Crank that generator to keep the gadgets running.");
         Call(host, "C1A", "C1B");
-        Assert.False(Succeeds(host));
+        Assert.False(host.Succeeds());
         Assert.Equal(0f, Powers(host.Log).Last());
         // The next call waits at its caller's hole.
         List<Shown> shown = host.Show();
         Shown end = shown.First(s => s.Name.StartsWith("Wire1End") && s.X == -6.5f), spare = shown.First(s => s.Name == "SpareHole1");
-        Drag(host, end.X, end.Y, spare.X, spare.Y);
+        host.Drag(end.X, end.Y, spare.X, spare.Y);
 
         // Powered again, the drained stabilizer recharges for 25 seconds while the board drains slowly.
         Crank(host, 6);
@@ -157,7 +117,7 @@ public class GadgetTests
         float[] powers = Powers(host.Log);
         Assert.True(powers.Max() > 15f && powers.Last() < powers.Max() && powers.Last() > 0f);
         Call(host, "C1A", "C1B");
-        Assert.True(Succeeds(host));
+        Assert.True(host.Succeeds());
     }
 
     [Fact]
@@ -165,16 +125,16 @@ public class GadgetTests
     {
         using HostSession host = Enter("W2_3");
         Call(host);
-        Assert.False(Succeeds(host));
+        Assert.False(host.Succeeds());
         Dialogue(host, "The power's out! The board is going dark.");
         Dialogue(host, "Crank that generator to keep the gadgets running.");
         Call(host);
-        Assert.False(Succeeds(host));
+        Assert.False(host.Succeeds());
         Call(host);
-        Until(host, s => s.Any(x => x.Name == "RetryButton"));
+        host.Until(s => s.Any(x => x.Name == "RetryButton"));
         host.Wait(2f).TapOn("RetryButton");
 
-        Until(host, s => s.Any(x => x.Name == "Generator(Clone)"));
+        host.Until(s => s.Any(x => x.Name == "Generator(Clone)"));
         string retried = host.Log.Substring(host.Log.LastIndexOf("Starting load: MainLevel2D"));
         Assert.Equal(0f, Powers(retried).Last());
         // The dialogue panel stays parked below the screen.

@@ -44,7 +44,6 @@ public class MovieTests
         }
         Assert.Contains("\"OpeningTitlesMovieData\": true", File.ReadAllText(Path.Combine(dataPath, "ColdCallingSave0.ccf")));
 
-        BootTests.SaveInSlot1(dataPath);
         using (HostSession host = new HostSession(dataPath))
         {
             host.Wait(2f).Tap(0f, 0f).Wait(0.5f);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json;
 using Xunit;
 
 /// <summary>The office "MainMenu2D": level select, filing cabinet, options, desk phone, puzzle P2_1, book, drawer and items.</summary>
@@ -17,13 +16,9 @@ public class OfficeTests
         string dataPath = null;
         if (edit != null)
         {
-            dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataPath);
-            SaveData save = new SaveData();
-            edit(save);
-            File.WriteAllText(Path.Combine(dataPath, "ColdCallingSave1.ccf"), JsonConvert.SerializeObject(save));
-            File.WriteAllText(Path.Combine(dataPath, "PlayerPrefs.txt"), "int\t1\tInitialSettingsSet\nint\t1\tMostRecentSaveSlot\n"
+            dataPath = HostSession.NewDataPath("int\t1\tInitialSettingsSet\nint\t1\tMostRecentSaveSlot\n"
                 + "float\t1\tTextSpeedMultiplier\nfloat\t1\tMusicVolumeMultiplier\nfloat\t0.8\tSoundEffectVolumeMultiplier\nfloat\t1\tGameSpeedMultiplier\n");
+            HostSession.WriteSave(dataPath, 1, edit);
         }
         HostSession host = new HostSession(dataPath);
         host.Wait(10f);
@@ -47,11 +42,6 @@ public class OfficeTests
         return File.ReadAllText(Path.Combine(host.DataPath, name));
     }
 
-    static HostSession Drag(HostSession host, double x1, double y1, double x2, double y2)
-    {
-        return host.Send(FormattableString.Invariant($"drag {x1} {y1} {x2} {y2}"));
-    }
-
     /// <summary>Dials each digit: its hole turned clockwise to the finger stop (just below 3 o'clock), then let go.</summary>
     static void Dial(HostSession host, string number)
     {
@@ -61,7 +51,7 @@ public class OfficeTests
             HostSession.Shown hole = host.Find("Hole" + digit);
             float r = (float)Math.Sqrt((hole.X - dial.X) * (hole.X - dial.X) + (hole.Y - dial.Y) * (hole.Y - dial.Y));
             double stop = -6 * Math.PI / 180;
-            Drag(host, hole.X, hole.Y, dial.X + r * Math.Cos(stop), dial.Y + r * Math.Sin(stop)).Wait(1f);
+            host.Drag(hole.X, hole.Y, dial.X + r * (float)Math.Cos(stop), dial.Y + r * (float)Math.Sin(stop)).Wait(1f);
         }
     }
 
@@ -97,7 +87,10 @@ public class OfficeTests
     [Fact]
     public void AutosaveCannotBeSavedOverAndABrokenFileCannotBeLoaded()
     {
-        using HostSession host = Office();
+        string dataPath = HostSession.NewDataPath();
+        HostSession.WriteSave(dataPath, 0, save => save.isEmpty = false);
+        using HostSession host = new HostSession(dataPath);
+        host.Wait(10f);
         host.TapOn("Folder0").Wait(1.5f);
         Assert.Equal("Autosave", Text(host, "TabText"));
         string autosave = Saved(host, "ColdCallingSave0.ccf");
@@ -165,9 +158,8 @@ public class OfficeTests
         Assert.False(Shows(host, "SaveButton"));
         Assert.False(Shows(host, "OpenDoor"));
 
-        // The panel's cover is a puzzle element: held, it switches itself off and the access button on.
-        HostSession.Shown cover = host.Find("PanelCover");
-        Drag(host, cover.X, cover.Y, cover.X, cover.Y);
+        // The panel's cover is a puzzle element: tapped, it switches itself off and the access button on.
+        host.TapOn("PanelCover");
         Assert.False(Shows(host, "PanelCover"));
 
         Dial(host, "413");
@@ -223,11 +215,11 @@ public class OfficeTests
             save.inventoryItems["DrawerSlot2"] = "ItemData/Office_NoteRight";
         });
         HostSession.Shown left = host.Find("Item_Office_NoteLeft"), right = host.Find("Item_Office_NoteRight"), desk = host.Find("DeskSlot1");
-        Drag(host, left.X, left.Y, 0, 3).Wait(1f);
+        host.Drag(left.X, left.Y, 0, 3).Wait(1f);
         Assert.Equal(left.Y, host.Find("Item_Office_NoteLeft").Y);
-        Drag(host, left.X, left.Y, desk.X, desk.Y).Wait(1f);
+        host.Drag(left.X, left.Y, desk.X, desk.Y).Wait(1f);
         Assert.Equal(desk.Y, host.Find("Item_Office_NoteLeft").Y);
-        Drag(host, right.X, right.Y, desk.X, desk.Y).Wait(1f);
+        host.Drag(right.X, right.Y, desk.X, desk.Y).Wait(1f);
         Assert.False(Shows(host, "Item_Office_NoteLeft"));
         Assert.Equal(desk.Y, host.Find("Office_Note(Clone)").Y);
         host.TapOn("SaveButton");
@@ -239,5 +231,8 @@ public class OfficeTests
         Assert.Contains("sprite Office_NoteBack", host.Find("CloseupBack").Rest);
         host.TapOn("CloseupBackButton").Wait(1f);
         Assert.DoesNotContain(host.Show(), s => s.Name.StartsWith("Closeup"));
+        // Opened again, it shows the front, and one flip the back.
+        host.Tap(desk.X, desk.Y).Wait(1f).TapOn("FlipButton").Wait(0.5f);
+        Assert.Contains("sprite Office_NoteBack", host.Find("CloseupBack").Rest);
     }
 }
