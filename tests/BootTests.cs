@@ -12,8 +12,10 @@ public class BootTests
             dataPath = host.DataPath;
             host.Wait(2.5f);
             Assert.Contains("plays TitleScreen", host.Find("RALNONOMusicManager").Rest);
-            host.Find("SaveButton");
+            // A line short of its numbers is answered, and the host goes on.
+            host.Send("drag 1 2").Find("SaveButton");
             string log = host.Quit();
+            Assert.Contains("unknown command: drag 1 2", log);
             Assert.Contains("Starting load: MainMenu2D", log);
             Assert.DoesNotContain("Create blank save", log);
         }
