@@ -52,7 +52,7 @@ public static class LevelTutorials
             Make.Set(t, "lbjHole", pairs[1].initialHole);
             Make.Set(t, "khrushchevHole", pairs[0].endHole);
             Make.Set(t, "speedButton", speed);
-            Make.Set(t, "alternateLocation", new Vector2(0f, -2.3f));
+            Make.Set(t, "alternateLocation", new Vector2(0f, -230f));
         });
         return list;
     }

@@ -40,9 +40,9 @@ public static class MainLevel2D
         {
             Make.Set(q, "characterSlotDisplay", display);
             Make.Set(q, "dotSpawner", dotSpawner);
-            // The callers' teasers show beside their rows (SlotPair1 and SlotPair2).
-            Make.Set(q, "topPreviewLocation", new Vector2(0f, 3.3f));
-            Make.Set(q, "bottomPreviewLocation", new Vector2(0f, 1.3f));
+            // The callers' teasers show beside their rows (SlotPair1 and SlotPair2), in overlay units.
+            Make.Set(q, "topPreviewLocation", new Vector2(0f, 330f));
+            Make.Set(q, "bottomPreviewLocation", new Vector2(0f, 130f));
         });
         GameObject arcade = Make.Child(level, "ArcadeModeDisplay", 0f, 4.5f);
         ArcadeModeDisplay arcadeDisplay = Make.Add<ArcadeModeDisplay>(arcade, a => Make.Set(a, "scoreText", Make.Tmp(arcade, "ScoreText", 0f, 0f, "Score: ")));

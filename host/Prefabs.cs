@@ -12,13 +12,15 @@ public static class Prefabs
         Engine.RegisterPrefab("Prefabs/OverlayTextPrefab_Large", () => OverlayText("OverlayTextPrefab_Large", 12f));
     }
 
-    /// <summary>An overlay text box: OverlayTextOneOff on the root, the text box below it.</summary>
+    /// <summary>An overlay text box: OverlayTextOneOff on the root, the text box below it. The root is an
+    /// overlay canvas at 100 units to a world unit, so the text box's place and size are in those units.</summary>
     static GameObject OverlayText(string name, float width)
     {
         GameObject root = new GameObject(name);
-        root.AddComponent<RectTransform>().sizeDelta = new Vector2(width, 2f);
+        root.AddComponent<RectTransform>().sizeDelta = new Vector2(width * 100f, 200f);
+        root.transform.localScale = new Vector3(0.01f, 0.01f, 1f);
         root.AddComponent<OverlayTextOneOff>();
-        GameObject text = Make.UI(root, "OverlayText", 0f, 0f, width, 2f);
+        GameObject text = Make.UI(root, "OverlayText", 0f, 0f, width * 100f, 200f);
         Make.Add<TextMeshProUGUI>(text, t => t.raycastTarget = false);
         Make.Add<RALNONOTextBox>(text);
         return root;

@@ -104,6 +104,7 @@ public class CutsceneTests
     static void FirstCall(HostSession host)
     {
         List<Shown> shown = Read(host, "OverlayText", "This glowing circle is a Call Dot.");
+        Assert.InRange(Get(shown, "OverlayText").Y, -5f, 5f);
         int row = CallRow(shown);
         Shown dot = Get(shown, "CallDot(Clone)");
         Assert.True(Near(Get(shown, "TutorialPointer"), dot.X, dot.Y));
