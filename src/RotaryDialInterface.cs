@@ -59,6 +59,7 @@ public class RotaryDialInterface : MonoBehaviour{
         this.curAngleDelta = 0;
         this.lastAngleDelta = 0;
         this.lastAngleDeg = 0;
+        returningInputNum = string.Empty;
         Debug.Log("Instant return reset");
 
         transform.localRotation=Quaternion.Euler(0,0,0);

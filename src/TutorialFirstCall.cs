@@ -159,6 +159,7 @@ public class TutorialFirstCall : TutorialBase {
             }
             yield return null;
         }
+        speedButton.onInputDown.RemoveListener(SpeedButtonPressed);
 
         pointer.EndBehavior();
 

@@ -142,6 +142,7 @@ public class TutorialQuantumCall : TutorialBase
                 }
                 yield return null;
             }
+            speedButton.onInputDown.RemoveListener(SpeedButtonPressed);
 
             pointer.EndBehavior();
 

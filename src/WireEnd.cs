@@ -151,9 +151,9 @@ public class WireEnd : RALNONOTouchRegistree
         {
             Vector2 target;
             if (beingTouched)
-                target = Camera.main.ScreenToWorldPoint(myTouchInput.position - grabPointOffset);
+                target = (Vector2)Camera.main.ScreenToWorldPoint(myTouchInput.position) - grabPointOffset;
             else
-                target = Camera.main.ScreenToWorldPoint(Input.mousePosition - (Vector3) grabPointOffset);
+                target = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - grabPointOffset;
 
             // Hard links both wire ends if they are overstretched
             var distanceBetween = Vector2.Distance(target, otherEnd.transform.position);
@@ -163,7 +163,7 @@ public class WireEnd : RALNONOTouchRegistree
             {
                 overstretched = false;
 
-                rb.MovePosition(target - grabPointOffset);
+                rb.MovePosition(target);
                 lastPosition = rb.position;
             }
             else
@@ -300,14 +300,15 @@ public class WireEnd : RALNONOTouchRegistree
     IEnumerator OverstretchedTimer()
     {
         float curTime = 0;
-        // Time accumulates only while the end stays overstretched. If the stretch is relieved at
-        // any frame, the timer stops without popping, and overstretchedCoroutine is left non-null
-        // by this path.
+        // Time accumulates only while the end stays overstretched and held. If the stretch is
+        // relieved or the end let go at any frame, the timer stops without popping and clears its
+        // handle.
         while (curTime < overstretchedTime)
         {
-            // if overstretched has been set back to false, then cancel the timer
-            if (!overstretched)
+            // if overstretched has been set back to false, or the end was let go, then cancel the timer
+            if (!overstretched || state != WireEndState.BEING_DRAGGED)
             {
+                overstretchedCoroutine = null;
                 yield break;
             }
 
@@ -399,8 +400,8 @@ public class WireEnd : RALNONOTouchRegistree
         myWire.KillMyDot();
 
         SetState(WireEndState.LOOSE);
-        // The push goes to the other end's body, not this one.
-        otherEnd.rb.AddForce(popVector);
+        // The push goes to this end's body, now loose.
+        rb.AddForce(popVector);
         SoundEffectPlayer.PlaySound(popSound);
     }
 
@@ -419,7 +420,7 @@ public class WireEnd : RALNONOTouchRegistree
         // Every touch move re-enters the drag state, so the state side effects, such as the sort
         // order change, run on each call.
         SetState(WireEndState.BEING_DRAGGED);
-        rb.MovePosition(Camera.main.ScreenToWorldPoint(myTouchInput.position - grabPointOffset));
+        rb.MovePosition((Vector2)Camera.main.ScreenToWorldPoint(myTouchInput.position) - grabPointOffset);
     }
 
     public override void OnTouchEnd()

@@ -123,6 +123,24 @@ public class LevelTests
         Assert.DoesNotContain("Portrait_NIXON", host.Quit());
     }
 
+    /// <summary>Whether the wire's end at that point shows its plugged-in sprite.</summary>
+    static bool Plugged(List<Shown> shown, float x, float y)
+    {
+        return shown.Any(s => s.Name == "Plug" && s.X == x && s.Y == y && s.Rest.Contains("sprite WirePlug") && !s.Rest.Contains("WirePlugLoose"));
+    }
+
+    [Fact]
+    public void AnEndPulledPastTheWiresReachPopsTheOtherEndOnlyWhileItIsHeldThere()
+    {
+        using HostSession host = Enter("W2_1");
+        // Wire1 rests in spare holes 1 and 2, 20 units its reach: let go just past it, the other end stays in.
+        host.Drag(-4.5f, -3.5f, 17f, -3.5f).Wait(1f);
+        Assert.True(Plugged(host.Show(), -6f, -3.5f));
+        // Held past its reach for a second, the other end pops out.
+        host.Drag(14f, -3.5f, 18f, -3.5f, 1f).Wait(0.5f);
+        Assert.False(Plugged(host.Show(), -6f, -3.5f));
+    }
+
     [Fact]
     public void NoDamageModeHidesTheClockAndFailsCostNoHp()
     {
