@@ -106,10 +106,10 @@ public class CutsceneManager : MonoBehaviour {
     
     public static void DimBackground(float alpha)
     {
-        // Fades from the current alpha to the target over 0.4 seconds. raycastTarget stays on even
-        // at alpha 0, so the dim image keeps blocking clicks.
+        // Fades from the current alpha to the target over 0.4 seconds. The dim image blocks clicks
+        // only while it is dimming, not once cleared at alpha 0.
         instance.StartCoroutine(RALNONOImageUtils.FadeImageAlpha(instance.pauseDimBG, 0.4f, instance.pauseDimBG.color.a, alpha));
-        instance.pauseDimBG.raycastTarget = true;
+        instance.pauseDimBG.raycastTarget = alpha > 0;
     }
 
     public IEnumerator ProcessCutscene(CutsceneEvent csEvent)

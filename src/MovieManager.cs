@@ -45,6 +45,7 @@ public class MovieManager : MonoBehaviour
     /// Starts true so a movie with no prefab event never waits on one.
     /// </summary>
     private bool prefabBehaviorDone = true;
+    private MoviePrefabBase curMoviePrefab;
 
     private bool curMovieSkippable;
 
@@ -268,6 +269,12 @@ public class MovieManager : MonoBehaviour
                 mt.EndText();
             }
 
+            // and a prefab event's object still running
+            if (curMoviePrefab)
+            {
+                curMoviePrefab.EndMovie();
+            }
+
             //end current music
             MovieMusicManager.SkipMusic();
 
@@ -387,6 +394,8 @@ public class MovieManager : MonoBehaviour
         if (waitForSkipCoroutine != null)
         {
             StopCoroutine(waitForSkipCoroutine);
+            waitForSkipCoroutine = null;
+            recentInput = false;
             StartCoroutine(RALNONOImageUtils.FadeTextAlpha(tapToSkipText, tapToSkipTextFadeTime, 1.0f, 0.0f));
         }
 
@@ -503,6 +512,7 @@ public class MovieManager : MonoBehaviour
         // Throws KeyNotFoundException when prefabName is not in moviePrefabs.
         GameObject prefabGO = GameObject.Instantiate<GameObject>(moviePrefabDict[pEvent.prefabName], new Vector3(pEvent.startPointX, pEvent.startPointY), new Quaternion(), canvas.transform);
         MoviePrefabBase mpb = prefabGO.GetComponent<MoviePrefabBase>();
+        curMoviePrefab = mpb;
         mpb.SetDialogueEvents(pEvent.dialogueEvents);
         mpb.StartMovie();
     }

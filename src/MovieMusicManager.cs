@@ -47,20 +47,20 @@ public class MovieMusicManager : MonoBehaviour
             yield return RALNONOTime.WaitForSeconds_FramerateIndependent(1.0f);
         }
 
-        RALNONOMusicManager.PlayMusic(curEvent.musicName, curEvent.loop, 1.0f, curEvent.fadeInTime, false);
+        RALNONOMusicManager.PlayMusic(mEvent.musicName, mEvent.loop, 1.0f, mEvent.fadeInTime, false);
 
-        if (!curEvent.continueAfterMovie)
+        if (!mEvent.continueAfterMovie)
         {
             // The fade starts so it finishes at the movie's end. For example, with a duration of
             // 10 and a fade out of 2 it starts at 8.
-            float startFadeTime = MovieManager.curMovieDuration - curEvent.fadeOutTime;
+            float startFadeTime = MovieManager.curMovieDuration - mEvent.fadeOutTime;
             while (MovieManager.curMovieTime < startFadeTime)
             {
                 yield return null;
             }
 
-            RALNONOMusicManager.FadeMusic(curEvent.fadeOutTime, 1.0f, 0.0f);
-            yield return RALNONOTime.WaitForSeconds_FramerateIndependent(curEvent.fadeOutTime);
+            RALNONOMusicManager.FadeMusic(mEvent.fadeOutTime, 1.0f, 0.0f);
+            yield return RALNONOTime.WaitForSeconds_FramerateIndependent(mEvent.fadeOutTime);
             RALNONOMusicManager.StopMusic();
         }
 

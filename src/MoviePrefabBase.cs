@@ -45,6 +45,18 @@ public abstract class MoviePrefabBase : MonoBehaviour
         yield return null;
     }
 
+    /// <summary>
+    /// Ends the movie at once when it is skipped: the canvas goes back, the dialogue panel leaves,
+    /// the manager is told the prefab is done, and this object is destroyed.
+    /// </summary>
+    public void EndMovie()
+    {
+        cutsceneCanvasObj.transform.SetParent(cutsceneCanvasParent.transform);
+        CutsceneManager.instance.StartCoroutine(CutsceneManager.instance.MoveDialoguePanelOffscreen());
+        MovieManager.SetPrefabBehaviorDone();
+        Destroy(gameObject);
+    }
+
     public void SetDialogueEvents(DialogueEvent[] de)
     {
         dialogueEvents = de;

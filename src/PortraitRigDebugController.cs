@@ -27,8 +27,8 @@ public class PortraitRigDebugController : MonoBehaviour {
        {
            rig.Blink();
        }
-       // Applied every frame, so the L key's setting lasts only until the next frame's update.
-       rig.SetLookingAtPlayer(isLookAt);
+       // Applied every frame; holding the L key also looks at the player.
+       rig.SetLookingAtPlayer(isLookAt || Input.GetKey(KeyCode.L));
 
        if (Input.GetKey(KeyCode.T))
        {
@@ -48,7 +48,7 @@ public class PortraitRigDebugController : MonoBehaviour {
        
        if (Input.GetKeyDown(KeyCode.A))
        {
-           rig.SetMotion(1);
+           rig.SetMotion(motion);
        }
        else if (Input.GetKeyUp(KeyCode.A))
        {

@@ -58,6 +58,14 @@ public class MovieTests
             Assert.DoesNotContain("MovieText", skipped);
             Assert.DoesNotContain("MovieBlackScreen", skipped);
             Assert.Contains("plays TitleScreen", skipped);
+
+            // Loading the autosave plays them again. A tap just before they end opens a window the end
+            // closes: played once more, one tap only prompts.
+            host.TapOn("Folder0").Wait(1.5f).TapOn("LoadButton");
+            host.Until(s => s.Any(x => x.Rest.Contains("image TitleCard")));
+            host.Wait(1.5f).Tap(0f, 0f).Wait(3f).TapOn("Folder0").Wait(1.5f).TapOn("LoadButton").Wait(4f).Tap(0f, 0f).Wait(1f);
+            Assert.Contains("text \"Tap again to skip\"", host.Find("TapToSkipText").Rest);
+            Assert.Contains("MovieImage(Clone) image CityNight", Shown(host.Show()));
             host.Quit();
         }
     }
