@@ -51,7 +51,8 @@ public class RALNONOButton : RALNONOTouchRegistree
     // Start is called before the first frame update
     void Start()
     {
-		RegisterForTouchNotifs();
+		if (isEnabled)
+			RegisterForTouchNotifs();
 	}
 
     public override void OnTouchBegin()

@@ -21,8 +21,8 @@ public static class RALNONOImageUtils
         // Local positions are only comparable if pointA and pointB share a parent.
         Vector3 distVec = pointB.localPosition - pointA.localPosition;
 
-        // Scale the width.
-        sprTF.localScale = new Vector3(sprTF.localScale.x, imgWidth, sprTF.localScale.z);
+        // Scale the length and the width.
+        sprTF.localScale = new Vector3(distVec.magnitude, imgWidth, sprTF.localScale.z);
 
 
         // Assumes image's pivot has X at .5 and Y at 0 . (y = 0)

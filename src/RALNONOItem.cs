@@ -82,7 +82,7 @@ public class RALNONOItem : RALNONODraggable
 
     public void SetItemGlobalScale(Vector3 inScale)
     {
-        bool prevActiveInHirarchy = gameObject.activeInHierarchy;
+        bool prevActiveInHirarchy = gameObject.activeSelf;
         gameObject.SetActive(true);
         RALNONOMath.SetGlobalScale(transform, inScale);
         // The collider is enabled briefly because a disabled collider does not report up-to-date
@@ -105,7 +105,7 @@ public class RALNONOItem : RALNONODraggable
         RegisterForTouchNotifs();
         boxCollider = GetComponent<BoxCollider2D>();
 
-        bool prevActiveInHirarchy = gameObject.activeInHierarchy;
+        bool prevActiveInHirarchy = gameObject.activeSelf;
         gameObject.SetActive(true);
         lastValidBounds = boxCollider.bounds;
         gameObject.SetActive(prevActiveInHirarchy);
@@ -148,8 +148,11 @@ public class RALNONOItem : RALNONODraggable
     {
         itemData = id;
 
+        // The old child is switched off first, since Destroy only takes effect at the end of the
+        // frame and the sprites below are gathered at once.
         if (childPrefab)
         {
+            childPrefab.SetActive(false);
             Destroy(childPrefab);
         }
 
@@ -395,7 +398,7 @@ public class RALNONOItem : RALNONODraggable
         // thus, we will only attempt to update it if it is currently valid and is being disabled.
         if (boxCollider.enabled && !b)
         {
-            bool prevActiveInHirarchy = gameObject.activeInHierarchy;
+            bool prevActiveInHirarchy = gameObject.activeSelf;
             gameObject.SetActive(true);
             lastValidBounds = boxCollider.bounds;
             gameObject.SetActive(prevActiveInHirarchy);

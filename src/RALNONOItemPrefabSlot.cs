@@ -12,12 +12,14 @@ public class RALNONOItemPrefabSlot : MonoBehaviour
 
     private void Awake()
     {
-        // Every sprite under the slot is hidden at startup, whatever the value of
-        // disableSlotSprites.
+        // With disableSlotSprites, every sprite under the slot is hidden at startup.
         SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
-        for (int i = 0; i < sprites.Length; i++)
+        if (disableSlotSprites)
         {
-            sprites[i].gameObject.SetActive(false);
+            for (int i = 0; i < sprites.Length; i++)
+            {
+                sprites[i].gameObject.SetActive(false);
+            }
         }
     }
 
@@ -35,6 +37,11 @@ public class RALNONOItemPrefabSlot : MonoBehaviour
         {
             RALNONOPersistentInventory.onInventoryInitialized.AddListener(Initialize);
         }
+    }
+
+    private void OnDestroy()
+    {
+        RALNONOPersistentInventory.onInventoryInitialized.RemoveListener(Initialize);
     }
 
     private void Initialize()

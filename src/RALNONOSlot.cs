@@ -53,6 +53,8 @@ public class RALNONOSlot : MonoBehaviour
     /// </summary>
     private void Start() 
 	{
+        boxCollider = GetComponent<BoxCollider2D>();
+
         // Subscribe to the inventory initialized event if it hasn't happened yet.
         if (RALNONOPersistentInventory.IsInitialized())
 			Initialize();
@@ -61,6 +63,13 @@ public class RALNONOSlot : MonoBehaviour
 
         RALNONOItem.onItemPickedUp.AddListener(OnItemPickedUp);
         RALNONOItem.onItemDropped.AddListener(OnItemDropped);
+    }
+
+    private void OnDestroy()
+    {
+        RALNONOPersistentInventory.onInventoryInitialized.RemoveListener(Initialize);
+        RALNONOItem.onItemPickedUp.RemoveListener(OnItemPickedUp);
+        RALNONOItem.onItemDropped.RemoveListener(OnItemDropped);
     }
 
     public void Initialize() 
@@ -330,7 +339,7 @@ public class RALNONOSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs boxCollider, which is only set in Initialize.
+    /// Needs boxCollider, which is set from Start on.
     /// </summary>
     public Vector3 GetItemInSlotScale(RALNONOItem item) 
     {
