@@ -238,6 +238,9 @@ public class RALNONOItem : RALNONODraggable
             // * * * * from here on out, we can assume that we're using fixed sprite size scaling.
 
             RALNONOSlot nearestSlot = FindNearestCompatibleSlot();
+            // The next drag gathers its slots afresh, since the slots left during the snap below are
+            // not seen leaving.
+            curPotentialSlots.Clear();
 
             // The nearest slot comes from the trigger overlaps gathered during the drag, so a drop
             // only snaps to a compatible slot that the collider is touching.

@@ -234,5 +234,14 @@ public class OfficeTests
         // Opened again, it shows the front, and one flip the back.
         host.Tap(desk.X, desk.Y).Wait(1f).TapOn("FlipButton").Wait(0.5f);
         Assert.Contains("sprite Office_NoteBack", host.Find("CloseupBack").Rest);
+
+        // Let go between the two drawer slots, it takes one; let go off any slot, it goes back to that one.
+        host.TapOn("CloseupBackButton").Wait(1f);
+        HostSession.Shown drawer2 = host.Find("DrawerSlot2");
+        host.Drag(desk.X, desk.Y, (left.X + drawer2.X) / 2, left.Y).Wait(1f);
+        float slotX = host.Find("Office_Note(Clone)").X;
+        Assert.Contains(slotX, new[] { left.X, drawer2.X });
+        host.Drag(slotX, left.Y, 0, 3).Wait(1f);
+        Assert.Equal(slotX, host.Find("Office_Note(Clone)").X);
     }
 }
