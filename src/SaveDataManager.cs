@@ -219,6 +219,8 @@ public class SaveDataManager : MonoBehaviour
             }
         }
 
+        bool firstTimeBeaten = !curSaveData.levelProgress[levelData.levelID].isBeaten;
+
         //mark this level progress level as beaten!
         curSaveData.levelProgress[levelData.levelID].isBeaten = true;
 
@@ -251,7 +253,8 @@ public class SaveDataManager : MonoBehaviour
         }
 
         //PUZZLES!
-        if (levelData.puzzleUnlocked != PuzzleID.PNULL)
+        // Only on the first win, so replaying the level does not reopen a solved puzzle.
+        if (firstTimeBeaten && levelData.puzzleUnlocked != PuzzleID.PNULL)
         {
             // This can leave more than one puzzle ACTIVE; GetActivePuzzleID returns whichever
             // comes first in enumeration.

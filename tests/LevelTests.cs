@@ -83,6 +83,22 @@ public class LevelTests
     }
 
     [Fact]
+    public void WinningABeatenLevelAgainKeepsThePuzzleItUnlockedSolved()
+    {
+        string dataPath = NewDataPath();
+        WriteSave(dataPath, 0, save =>
+        {
+            save.isEmpty = false;
+            save.levelProgress[LevelID.W2_1].isBeaten = true;
+            save.puzzleStates[PuzzleID.P2_1] = PuzzleState.SOLVED;
+        });
+        using HostSession host = new HostSession(dataPath);
+        host.Wait(10f).TapOn("LevelW2_1").Wait(2.5f);
+        Assert.Equal("3/3", Get(Play(host, Route, "CallsRoutedValue"), "CallsRoutedValue").Text);
+        Assert.Equal(PuzzleState.SOLVED, host.Save().puzzleStates[PuzzleID.P2_1]);
+    }
+
+    [Fact]
     public void LiftingAWireUnderADotFailsTheCallAndTicksTheClock()
     {
         using HostSession host = Enter("W2_1");
