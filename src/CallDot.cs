@@ -7,7 +7,7 @@ using UnityEngine;
 /// hole lets the circuit's gadget act on it and sends it across to the circuit's other hole, where
 /// it waits for the next wire. The recipient's hole ends the call: a success when no distortion is
 /// left, else a failure; any other character's hole fails it. Lifting a wire it is on kills it
-/// (Wire.KillMyDot). It stands still while the level is paused or soft-paused.
+/// (Wire.KillMyDots). It stands still while the level is paused or soft-paused.
 /// </summary>
 public class CallDot : MonoBehaviour
 {

@@ -17,12 +17,12 @@ public class LevelEditor : MonoBehaviour
     private List<RALNONOSlot> GetAllSlotsWithTag(string tag)
     {
         List<RALNONOSlot> slotlist = new List<RALNONOSlot>();
-        RALNONOSlot[] cges = GetComponentsInChildren<RALNONOSlot>();
-        foreach (RALNONOSlot ralnono in cges)
+        RALNONOSlot[] childSlots = GetComponentsInChildren<RALNONOSlot>();
+        foreach (RALNONOSlot slot in childSlots)
         {
-            if (ralnono.AcceptsTag(tag))
+            if (slot.AcceptsTag(tag))
             {
-                slotlist.Add(ralnono);
+                slotlist.Add(slot);
             }
         }
         return slotlist;

@@ -26,33 +26,33 @@ public class LevelSelectManager : MonoBehaviour
     void EnterLevel_Private(LevelID id)
     {
         // IDs not in the switch load MainLevel2D with an empty level file name.
-        string llf = "MainLevel2D";
-        string lfn = string.Empty;
+        string sceneName = "MainLevel2D";
+        string scriptFilename = string.Empty;
 
         switch (id)
         {
             case LevelID.W2_1:
-                llf = "MainLevel2D";
-                lfn = "World2Level1";
+                sceneName = "MainLevel2D";
+                scriptFilename = "World2Level1";
                 break;
             case LevelID.W2_2:
-                llf = "MainLevel2D";
-                lfn = "World2Level2";
+                sceneName = "MainLevel2D";
+                scriptFilename = "World2Level2";
                 break;
             case LevelID.W2_3:
-                llf = "MainLevel2D";
-                lfn = "World2Level3";
+                sceneName = "MainLevel2D";
+                scriptFilename = "World2Level3";
                 break;
             case LevelID.W2_4:
-                llf = "MainLevel2D";
-                lfn = "World2Level4";
+                sceneName = "MainLevel2D";
+                scriptFilename = "World2Level4";
                 break;
             case LevelID.W2_E:
-                llf = "MainLevel2D";
-                lfn = "World2Endless";
+                sceneName = "MainLevel2D";
+                scriptFilename = "World2Endless";
                 break;
         }
 
-        GameManager.EnterLevel(llf, new LoadParameters(true, 1.5f), lfn, true);
+        GameManager.EnterLevel(sceneName, new LoadParameters(true, 1.5f), scriptFilename, true);
     }
 }

@@ -489,8 +489,8 @@ public class MovieManager : MonoBehaviour
     /// </summary>
     private void SpawnOverlayText(MovieOverlayTextEvent mote)
     {
-        GameObject ovjGO = Instantiate(Resources.Load("Prefabs/OverlayTextPrefab_Small")) as GameObject;
-        OverlayTextOneOff otoo = ovjGO.GetComponent<OverlayTextOneOff>();
+        GameObject overlayGO = Instantiate(Resources.Load("Prefabs/OverlayTextPrefab_Small")) as GameObject;
+        OverlayTextOneOff otoo = overlayGO.GetComponent<OverlayTextOneOff>();
         otoo.StartBehavior(mote);
     }
 

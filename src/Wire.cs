@@ -32,7 +32,7 @@ public class Wire : MonoBehaviour {
     /// <summary>
     /// Kills every dot in myDots. If Die() changes this list, the foreach fails with an exception.
     /// </summary>
-    public void KillMyDot() {
+    public void KillMyDots() {
         foreach (CallDot dot in myDots) {
             dot.Die();
         }

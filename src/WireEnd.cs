@@ -219,7 +219,7 @@ public class WireEnd : RALNONOTouchRegistree
         if (state == WireEndState.LOOSE) OnChangeToLooseState();
         else if (state == WireEndState.BEING_DRAGGED) OnChangeToBeingDraggedState();
         else if (state == WireEndState.PLUGGED_IN) OnChangeToPluggedInState();
-        else throw new Exception("Invalid parameter passed to WireEndNew.SetState");
+        else throw new Exception("Invalid parameter passed to WireEnd.SetState");
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ public class WireEnd : RALNONOTouchRegistree
             curConnectedHole = null;
         }
 
-        myWire.KillMyDot();
+        myWire.KillMyDots();
 
         nearestHoleIndicatorSpr.color = RALNONOColors.transparent;
         wireEndSpr.sprite = unpluggedSprite;
@@ -366,7 +366,7 @@ public class WireEnd : RALNONOTouchRegistree
         }
 
         // a wire end that was plugged in is being dragged
-        myWire.KillMyDot();
+        myWire.KillMyDots();
 
         // engages drag state and displacement from mouse position
         grabPointOffset = Camera.main.ScreenToWorldPoint(myTouchInput.position) - transform.position;
@@ -397,7 +397,7 @@ public class WireEnd : RALNONOTouchRegistree
             curConnectedHole = null;
         }
 
-        myWire.KillMyDot();
+        myWire.KillMyDots();
 
         SetState(WireEndState.LOOSE);
         // The push goes to this end's body, now loose.
@@ -415,7 +415,7 @@ public class WireEnd : RALNONOTouchRegistree
             curConnectedHole = null;
         }
 
-        myWire.KillMyDot();
+        myWire.KillMyDots();
 
         // Every touch move re-enters the drag state, so the state side effects, such as the sort
         // order change, run on each call.
@@ -535,9 +535,9 @@ public class WireEnd : RALNONOTouchRegistree
                 {
                     if (otherEnd.curConnectedHole != null)
                     {
-                        float temp = Vector2.Distance(
+                        float otherEndDistance = Vector2.Distance(
                             otherEnd.transform.position, connectorHole.transform.position);
-                        if (temp < maxDistanceBetween)
+                        if (otherEndDistance < maxDistanceBetween)
                         {
                             nearestHole = connectorHole;
                             nearestDistance = curDistance;
