@@ -78,8 +78,7 @@ public static class MainLevel2D
         GameObject overlay = Make.SpriteObj(level, "PauseOverlay", 0f, 0f, "PauseOverlay", 20f, 12f).gameObject;
         overlay.transform.position = new Vector3(0f, 0f, -5f);
         overlay.GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0.4f);
-        RALNONOButton resume = MainMenu2D.OfficeButton(overlay, "ResumeButton", -8.3f, 4.4f, "Resume");
-        resume.onTapEvent.AddListener(manager.TogglePause);
+        MainMenu2D.OfficeButton(overlay, "ResumeButton", -8.3f, 4.4f, "Resume").onTapEvent.AddListener(manager.TogglePause);
         overlay.SetActive(false);
         manager.onLevelPaused.AddListener(() => overlay.SetActive(true));
         manager.onLevelUnpaused.AddListener(() => overlay.SetActive(false));

@@ -107,22 +107,19 @@ public static class FileManager
 		{
 			Debug.Log("JSON Deserialization Exception while loading save " + filename + "!");
 			loadResult = FileLoadResult.FILE_INVALID;
-			SaveData fakeSave = new SaveData();
-			return fakeSave;
+			return new SaveData();
 		}
 		catch(FileNotFoundException)
 		{
 			Debug.Log("File Not Found Exception while loading save " + filename + "!");
 			loadResult = FileLoadResult.FILE_NOT_FOUND;
-			SaveData fakeSave = new SaveData();
-			return fakeSave;
+			return new SaveData();
 		}
 		catch
 		{
 			Debug.Log("Unspecified Exception while loading save " + filename + "!");
 			loadResult = FileLoadResult.OTHER_EXCEPTION;
-			SaveData fakeSave = new SaveData();
-			return fakeSave;
+			return new SaveData();
 		}
 	}
 

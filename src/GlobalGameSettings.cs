@@ -96,7 +96,7 @@ public static class GlobalGameSettings
 	private static float initialMusicVolumeMultiplier = 1f;
 	private static float initialSoundEffectVolumeMultiplier = 0.8f;
 	private static float initialGameSpeedMultiplier = 1f;
-	private static int initialNoDamageMode = 0;
+	private static int initialNoDamageMode = (int)TF.False;
 	private static int initialMostRecentSaveSlot = 0;
 
 	/// <summary>
@@ -111,6 +111,6 @@ public static class GlobalGameSettings
 		gameSpeedMultiplier = initialGameSpeedMultiplier;
 		noDamageMode = initialNoDamageMode;
 		mostRecentSaveSlot = initialMostRecentSaveSlot;
-		initialSettingsSet = 1;
+		initialSettingsSet = (int)TF.True;
 	}
 }

@@ -99,8 +99,7 @@ public class LevelEventPrefab_PowerOutageManager : LevelEventPrefab
                 switchboard.AddPower(powerDrainRate);
                 // Room lights change by a hundredth of the drain, so -0.05 power gives -0.0005
                 // intensity per tick.
-                float newIntensity = powerDrainRate * .01f;
-                roomLightController.AddIntensityPercentage(newIntensity);
+                roomLightController.AddIntensityPercentage(powerDrainRate * .01f);
             }
 
             yield return null;

@@ -137,7 +137,7 @@ public class LevelManager: MonoBehaviour
         clockTick = SoundClipManager.GetSoundClip("ClockTickEcho");
         airRaidSound = SoundClipManager.GetSoundClip("AirRaidSiren");
 
-        if (damageClock != null && GlobalGameSettings.noDamageMode == 1)
+        if (damageClock != null && GlobalGameSettings.noDamageMode == (int)TF.True)
         {
             damageClock.SetActive(false);
         }
@@ -404,10 +404,10 @@ public class LevelManager: MonoBehaviour
 
         Order arcadeOrder = new Order(sender, recip, distLevel);
 
-        CallEvent ce2 = new CallEvent();
-        ce2.callOrder = arcadeOrder;
+        CallEvent callEvent = new CallEvent();
+        callEvent.callOrder = arcadeOrder;
 
-        levelEvents.Add(ce2);
+        levelEvents.Add(callEvent);
     }
 
     private void UpdateArcadeInventory()
@@ -875,7 +875,7 @@ public class LevelManager: MonoBehaviour
         {
             for (int x = 0; x < levelData.levelEvents.Length; x++)
             {
-                levelEvents.Add((LevelEvent)levelData.levelEvents[x]);
+                levelEvents.Add(levelData.levelEvents[x]);
             }
         }
     }
@@ -985,7 +985,7 @@ public class LevelManager: MonoBehaviour
     {
         SoundEffectPlayer.PlaySound(failClip, 0.2f);
         // In no damage modes a fail costs no HP and is not counted in results or streaks.
-        if (GlobalGameSettings.noDamageMode == 1 || GameManager.IsDebugNoDamage())
+        if (GlobalGameSettings.noDamageMode == (int)TF.True || GameManager.IsDebugNoDamage())
         {
             return;
         }

@@ -146,7 +146,7 @@ public class OrderManager : MonoBehaviour {
       yield return new WaitForSeconds(0.01f);
     }
 
-    GameObject dot = dotSpawner.SpawnDot(orderCSP);
+    dotSpawner.SpawnDot(orderCSP);
     yield return null;
   }
 

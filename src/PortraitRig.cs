@@ -56,8 +56,7 @@ public class PortraitRig : MonoBehaviour
     {
         // Rolled once per frame, so how often it blinks depends on the frame rate: at 60 fps a
         // blinkChance of 0.01 gives about 0.6 blinks a second.
-        float r = Random.value;
-        if (r < blinkChance)
+        if (Random.value < blinkChance)
         {
             Blink();
         }

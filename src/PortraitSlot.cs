@@ -122,7 +122,7 @@ public class PortraitSlot : MonoBehaviour {
                 Destroy(myPortrait.portraitRig.gameObject);
             }
 
-            GameObject newPortrait = (GameObject)Instantiate(SpriteManager.GetPortraitRigPrefab(ce), myPortrait.GetRectTransform());
+            GameObject newPortrait = Instantiate(SpriteManager.GetPortraitRigPrefab(ce), myPortrait.GetRectTransform());
             myPortrait.portraitRig = newPortrait.GetComponent<PortraitRig>();
             // The rig's Start has not run yet, so mood and outfit are applied later by a separate
             // coroutine and may take effect after this method returns.

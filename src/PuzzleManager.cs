@@ -6,7 +6,7 @@ public class PuzzleManager : MonoBehaviour
 {
     [SerializeField]
     private RALNONOButton saveButton;
-    private PuzzleID curPuzzleID = new PuzzleID();
+    private PuzzleID curPuzzleID = PuzzleID.PNULL;
 
     [SerializeField]
     private List<PuzzleMoviePair> puzzleMoviePairs = new List<PuzzleMoviePair>();

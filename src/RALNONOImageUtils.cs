@@ -62,14 +62,14 @@ public static class RALNONOImageUtils
 
         // The world distance is multiplied by this factor to get the x scale. For example, a
         // distance of 2 gives an x scale of 5.
-        float widthDividedBy = 2.5f;
+        float lengthScaleFactor = 2.5f;
 
         Vector2 distVecWorldSpace = pointB.position - pointA.position;
 
         imgTF.position = RALNONOMath.Midpoint(pointA.position, pointB.position);
 
         // Setting Scale (in terms of Length).
-        imgTF.localScale = new Vector3((distVecWorldSpace.magnitude * widthDividedBy), imgTF.localScale.y, imgTF.localScale.z);
+        imgTF.localScale = new Vector3((distVecWorldSpace.magnitude * lengthScaleFactor), imgTF.localScale.y, imgTF.localScale.z);
 
 
         // Calc and set rotation of sprite to face closest ball.
@@ -109,8 +109,7 @@ public static class RALNONOImageUtils
         distVec = (Vector2)distVec;
 
         // Place img in between the nodes.
-        Vector3 midpointPos = RALNONOMath.Midpoint(pointA.position, pointB.position);
-        imgTF.position = midpointPos;
+        imgTF.position = RALNONOMath.Midpoint(pointA.position, pointB.position);
 
         // SpriteRenderer.size is in the sprite's local units, so dividing by lossyScale keeps the
         // world length equal to the distance. For example, a distance of 4 with lossyScale.x = 2

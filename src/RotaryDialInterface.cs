@@ -150,7 +150,7 @@ public class RotaryDialInterface : MonoBehaviour{
         Vector3 pos = Camera.main.ScreenToWorldPoint(touchInfo.position);
 
         //vector from center dial to point we touched
-        Vector2 diff = (Vector2)(pos - transform.position);
+        Vector2 diff = pos - transform.position;
         
 
         

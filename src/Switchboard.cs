@@ -30,13 +30,13 @@ public class Switchboard : MonoBehaviour
         foreach (var circuitData in levelRestoreData.switchboardCircuitData)
         {
             RALNONOItemPrefabSlot slot = null;
-            foreach (var v in circuitSlots)
+            foreach (var circuitSlot in circuitSlots)
             {
                 // The first slot with a matching ID is used; duplicate IDs beyond it are never
                 // filled.
-                if (v.GetSlotID() == circuitData.slotName)
+                if (circuitSlot.GetSlotID() == circuitData.slotName)
                 {
-                    slot = v;
+                    slot = circuitSlot;
                     break;
                 }
             }
@@ -59,7 +59,7 @@ public class Switchboard : MonoBehaviour
                             // this.
                             childSlot.Initialize();
                             // Spawn in gadget 
-                            RALNONOItem gadgetItem = childSlot.SetItemFromItemData("Switchboard/Gadgets/" + circuitData.gadgetItemName);
+                            childSlot.SetItemFromItemData("Switchboard/Gadgets/" + circuitData.gadgetItemName);
                         }
                     }
                 }
@@ -157,13 +157,13 @@ public class Switchboard : MonoBehaviour
     public List<CircuitSlotData> GetCircuitSlotData()
     {
         List<CircuitSlotData> ret = new List<CircuitSlotData>();
-        foreach (var v in circuitSlots)
+        foreach (var circuitSlot in circuitSlots)
         {
-            SwitchboardCircuit sbc = v.GetComponentInChildren<SwitchboardCircuit>();
+            SwitchboardCircuit sbc = circuitSlot.GetComponentInChildren<SwitchboardCircuit>();
             if (sbc)
             {
                 CircuitSlotData circuitData = new CircuitSlotData();
-                circuitData.slotName = v.GetSlotID();
+                circuitData.slotName = circuitSlot.GetSlotID();
                 circuitData.circuitItemName = sbc.GetCircuitItemName();
                 if (sbc.GetCurrentGadget())
                 {

@@ -249,8 +249,7 @@ public class SwitchboardGadget : MonoBehaviour
 
     void ProcessGadgetEffect(GadgetEffectData ged, CallDot cd)
     {
-        GadgetEffectType geType = ged.type;
-        switch (geType)
+        switch (ged.type)
         {
             case GadgetEffectType.SPEED:
                 cd.ModifySpeed(ged.value);

@@ -129,7 +129,7 @@ public class TutorialFirstCall : TutorialBase {
         yield return oText.SetText("Be careful!  Lifting a wire while the Call Dot is traveling along it breaks the connection.", true);
         yield return WaitForInput();
 
-        if (GlobalGameSettings.noDamageMode == 0) {
+        if (GlobalGameSettings.noDamageMode == (int)TF.False) {
             yield return oText.SetText("If that happens, the Doomsday Clock will tick one step closer to midnight...", true);
             yield return WaitForInput();
         } else {

@@ -27,7 +27,7 @@ public sealed class HostSession : IDisposable
             RedirectStandardOutput = true,
             UseShellExecute = false,
         };
-        info.Environment["PERSISTENT_DATA_PATH"] = DataPath;
+        info.Environment[UnityEngine.Application.PersistentDataPathVariable] = DataPath;
         process = Process.Start(info);
         process.OutputDataReceived += (s, e) =>
         {

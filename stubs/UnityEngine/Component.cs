@@ -182,8 +182,7 @@ namespace UnityEngine
                     stack.Pop();
                     continue;
                 }
-                object yielded = top.Current;
-                switch (yielded)
+                switch (top.Current)
                 {
                     case null:
                         resumeFrame = Time.frameCount + 1;

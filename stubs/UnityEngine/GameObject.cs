@@ -132,7 +132,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.Descendants(this, includeInactive))
             {
                 T c = go.GetComponent<T>();
-                if (c != null && (object)c is Component comp && comp) return c;
+                if (c != null && c is Component comp && comp) return c;
             }
             return default(T);
         }
@@ -152,7 +152,7 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T c = t.gameObject.GetComponent<T>();
-                if ((object)c is Component comp && comp) return c;
+                if (c is Component comp && comp) return c;
             }
             return default(T);
         }
