@@ -82,7 +82,7 @@ public class RALNONOItem : RALNONODraggable
 
     public void SetItemGlobalScale(Vector3 inScale)
     {
-        bool prevActiveInHirarchy = gameObject.activeSelf;
+        bool prevActiveSelf = gameObject.activeSelf;
         gameObject.SetActive(true);
         RALNONOMath.SetGlobalScale(transform, inScale);
         // The collider is enabled briefly because a disabled collider does not report up-to-date
@@ -91,7 +91,7 @@ public class RALNONOItem : RALNONODraggable
         boxCollider.enabled = true;
         lastValidBounds = boxCollider.bounds;
         boxCollider.enabled = prevPhysicsStatus;
-        gameObject.SetActive(prevActiveInHirarchy);
+        gameObject.SetActive(prevActiveSelf);
     }
 
     #region Initialization
@@ -105,10 +105,10 @@ public class RALNONOItem : RALNONODraggable
         RegisterForTouchNotifs();
         boxCollider = GetComponent<BoxCollider2D>();
 
-        bool prevActiveInHirarchy = gameObject.activeSelf;
+        bool prevActiveSelf = gameObject.activeSelf;
         gameObject.SetActive(true);
         lastValidBounds = boxCollider.bounds;
-        gameObject.SetActive(prevActiveInHirarchy);
+        gameObject.SetActive(prevActiveSelf);
 
         rigidBody = GetComponent<Rigidbody2D>();
         startScale = transform.localScale;
@@ -401,10 +401,10 @@ public class RALNONOItem : RALNONODraggable
         // thus, we will only attempt to update it if it is currently valid and is being disabled.
         if (boxCollider.enabled && !b)
         {
-            bool prevActiveInHirarchy = gameObject.activeSelf;
+            bool prevActiveSelf = gameObject.activeSelf;
             gameObject.SetActive(true);
             lastValidBounds = boxCollider.bounds;
-            gameObject.SetActive(prevActiveInHirarchy);
+            gameObject.SetActive(prevActiveSelf);
         }
 
         boxCollider.enabled = b;
